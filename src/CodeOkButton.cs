@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CodeOkButton : MonoBehaviour {
+    
+    void OnClick(){
+        this.transform.parent.gameObject.SetActive(false);  
+    }
+}

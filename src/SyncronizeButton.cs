@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SyncronizeButton : MonoBehaviour {
+
+	public LakePurchase lakePurchase;
+
+	void OnClick()
+	{
+		// Asks the store for earlier completed purchases.
+		lakePurchase.RequestCompletedTransactions();
+	}
+}
