@@ -32,6 +32,14 @@ public class LakeInfoMenu : MonoBehaviour {
         LakeManager.Instance.LoadLakeHeightMakers();
     }
 
+    /// <summary>
+    /// The favourite checkbox's message: sets or clears the lake as a favourite.
+    /// </summary>
+    void OnActivate (bool isChecked)
+    {
+        lake.SetFavorite (isChecked);
+    }
+
 
 
     /// <summary>

@@ -146,9 +146,7 @@ public class LakesPurchasedMenu : MonoBehaviour
                         GameObject newLakeInfoButton = NGUITools.AddChild(boughtLakeButton.transform.parent.gameObject, boughtLakeButton.gameObject);
                         newLakeInfoButton.transform.parent = boughtLakeButton.transform.parent.transform;
                         spawnedBoughtButtons.Add(newLakeInfoButton);
-                        // Clones of the bought-lake template are set up through the LakeListItem
-                        // component, found by GetComponent.
-                        newLakeInfoButton.GetComponent<LakeListItem>().SetupButton(lake);
+                        newLakeInfoButton.GetComponent<BoughtLakeButton>().SetupButton(lake);
                         prioritizeSearch(newLakeInfoButton, lake.Name);
                     }
                 }

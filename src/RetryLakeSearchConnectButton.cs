@@ -5,7 +5,7 @@ public class RetryLakeSearchConnectButton : MonoBehaviour
 {
 	void OnClick()
 	{	//maybe the player has internet access again, so we try to initialize again
-		LakeManager.Instance.Initialize();
+		LakeManager.Instance.StartCoroutine(LakeManager.Instance.Initialize());
 		transform.parent.GetComponent<TweenScale>().Play(false);
 		StartCoroutine(checkIfPopupShouldClose());
 	}

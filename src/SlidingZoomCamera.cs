@@ -3,7 +3,7 @@ using System;
 
 /// <summary>
 /// Camera over the aerial view: pans, pinch-zooms and flies to tapped points. Input acts only in
-/// Airphoto state with no NGUI object under the pointer, and rays hit layer 10 only (mask 1
+/// Map state with no NGUI object under the pointer, and rays hit layer 10 only (mask 1
 /// &lt;&lt; 10).
 /// </summary>
 [AddComponentMenu("FingerGestures/Toolbox/Camera/Drag View")]
@@ -160,7 +160,7 @@ public class SlidingZoomCamera : MonoBehaviour {
 	
     void OnPinch(PinchGesture gesture)
     {
-        if (LakeManager.Instance.state == LayoutDisplay.Airphoto)
+        if (LakeManager.Instance.state == LakeManager.DisplayState.Map)
         {
             if (allowPinchingDragging())
             {
@@ -203,7 +203,7 @@ public class SlidingZoomCamera : MonoBehaviour {
 	private void OnTap(TapGesture gesture)
     {
 
-        if (LakeManager.Instance.state == LayoutDisplay.Airphoto)
+        if (LakeManager.Instance.state == LakeManager.DisplayState.Map)
         {
             if (allowPinchingDragging())
             {
@@ -244,7 +244,7 @@ public class SlidingZoomCamera : MonoBehaviour {
     {
         if (toggleButton.userIsToggling == false)
         {
-            if (LakeManager.Instance.state == LayoutDisplay.Airphoto)
+            if (LakeManager.Instance.state == LakeManager.DisplayState.Map)
             {
                 if (gesture.Phase == ContinuousGesturePhase.Started)
                 {
