@@ -115,7 +115,7 @@ public class UICheckbox : MonoBehaviour
     public GameObject eventReceiver;
     public string functionName = "OnActivate";
     [SerializeField] bool mChecked;
-    bool started;
+    bool checkStarted;
 
     public bool isChecked
     {
@@ -123,14 +123,14 @@ public class UICheckbox : MonoBehaviour
         set
         {
             mChecked = value;
-            if (!started)
+            if (!checkStarted)
                 startsChecked = value;
         }
     }
 
     void Start()
     {
-        started = true;
+        checkStarted = true;
         mChecked = startsChecked;
     }
 

@@ -355,7 +355,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized && !field.IsInitOnly)
+                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsDefined(typeof(NonSerializedAttribute), false) && !field.IsInitOnly)
                         yield return field;
         }
 
@@ -390,7 +390,7 @@ namespace UnityEngine
                     copy.Add(CopyValue(item, map, depth + 1));
                 return copy;
             }
-            if (value.GetType().IsSerializable)
+            if (value.GetType().IsDefined(typeof(SerializableAttribute), false))
             {
                 object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(value.GetType());
                 CopyFields(value, copy, map, depth + 1);

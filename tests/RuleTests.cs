@@ -1,0 +1,139 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PurchaseRuleTests
+{
+    [Fact]
+    public void ClubCodeStartsAFreePeriodThatOpensEveryLake()
+    {
+        TestScene.Fresh();
+        ShortLakeResponse lake = new ShortLakeResponse { id = 7 };
+        Assert.False(lake.UserHasLake());
+
+        TestScene.Purchase.GetFreePeriodFromCode();
+
+        Assert.True(TestScene.Purchase.isOnFreePeriod);
+        Assert.Equal(LakePurchase.FreePeriodDays, TestScene.Purchase.daysLeftOnPeriod);
+        Assert.True(TestScene.Purchase.hasPeriodPurchase);
+        Assert.True(lake.UserHasLake());
+        Assert.False(lake.UserHasLake(false));
+    }
+
+    [Fact]
+    public void RefusedPackagePurchaseLeavesItsLakesUnboughtAndSaysSo()
+    {
+        TestScene.Fresh("purchase_failed_header | Purchase failed ;\r\n");
+        Lake lake = TestScene.AddLake(1, "Hald Sø", "Viborg", "8800");
+        LakePackageResponse package = new LakePackageResponse { id = 1, lakes = new[] { new LakeIdReponse { id = 1 } } };
+        TestScene.Manager.AvailablePackages.Add(package);
+
+        TestScene.Purchase.PurchasePackage(package);
+
+        Assert.False(lake.UserHasLake);
+        Assert.Empty(TestScene.Manager.BoughtLakes);
+        Assert.True(TestScene.PopUp.gameObject.activeSelf);
+        Assert.Equal("Purchase failed", TestScene.PopUp.titleLabel.text);
+    }
+
+    [Fact]
+    public void RestoredPackageMarksEachOfItsLakesBought()
+    {
+        TestScene.Fresh();
+        Lake first = TestScene.AddLake(1, "Hald Sø", "Viborg", "8800");
+        Lake second = TestScene.AddLake(2, "Furesø", "Farum", "3520");
+        Lake outside = TestScene.AddLake(3, "Arresø", "Frederiksværk", "3300");
+        LakePackageResponse package = new LakePackageResponse { id = 4, lakes = new[] { new LakeIdReponse { id = 1 }, new LakeIdReponse { id = 2 } } };
+        TestScene.Manager.AvailablePackages.Add(package);
+        AppStore.RecordPurchaseForTest(TestScene.Purchase.PackageToProductString(package), DateTime.UtcNow);
+
+        TestScene.Purchase.RequestCompletedTransactions();
+
+        Assert.True(first.UserHasLake);
+        Assert.True(second.UserHasLake);
+        Assert.False(outside.UserHasLake);
+        Assert.Equal(new[] { "Hald Sø", "Furesø" }, TestScene.Manager.BoughtLakes.Select(l => l.Name));
+    }
+
+    [Fact]
+    public void SubscriptionPastItsExpiryNoLongerOpensTheLakes()
+    {
+        TestScene.Fresh();
+        AppStore.RecordPurchaseForTest("lakemap.subscription.monthx1", DateTime.UtcNow.AddMonths(-2));
+
+        TestScene.Purchase.RequestCompletedTransactions();
+
+        Assert.True(TestScene.Purchase.hasPurchasedSubscription);
+        Assert.True(TestScene.Purchase.hasExpiredSubscription);
+        Assert.False(TestScene.Purchase.hasPeriodPurchase);
+        Assert.False(new ShortLakeResponse { id = 1 }.UserHasLake());
+    }
+
+    [Fact]
+    public void YearSubscriptionOpensTheLakesAndIsKeptAcrossRestarts()
+    {
+        TestScene.Fresh();
+        AppStore.RecordPurchaseForTest("lakemap.subscription.year", DateTime.UtcNow.AddMonths(-11));
+        TestScene.Purchase.RequestCompletedTransactions();
+        AppStore.ClearForTest();
+
+        LakePurchase restarted = new GameObject("Restarted").AddComponent<LakePurchase>();
+
+        Assert.Equal(BuySubscription.SubscriptionType.Year, restarted.purchasedSubscriptionType);
+        Assert.False(restarted.hasExpiredSubscription);
+        Assert.True(restarted.hasPeriodPurchase);
+    }
+}
+
+public class LakeRuleTests
+{
+    [Fact]
+    public void KeywordsAreNameCitiesAndPostNumbersMatchedByPrefix()
+    {
+        TestScene.Fresh();
+        Lake lake = TestScene.AddLake(1, "Hald Sø", "Viborg,Dollerup", "8800,8830");
+
+        Assert.Equal(new[] { "hald sø", "viborg", "dollerup", "8800", "8830" }, lake.Keywords);
+        Assert.Equal("Viborg", lake.SimpleCityString);
+        Assert.True(lake.CheckKey("HALD"));
+        Assert.True(lake.CheckKey("doll"));
+        Assert.True(lake.CheckKey("883"));
+        Assert.False(lake.CheckKey("sø"));
+    }
+
+    [Fact]
+    public void FillMeUpDefaultsLayoutAndVersionAndIgnoresAnotherLakesRecord()
+    {
+        TestScene.Fresh();
+        Lake lake = TestScene.AddLake(1, "Hald Sø", "Viborg", "8800");
+
+        lake.FillMeUp(new LongLakeResponse { id = 1, lake_type = "XX", height_markers = "[{\"X\":1,\"Y\":0,\"Z\":2,\"D\":\"3\"}]", lake_fish = new string[0] });
+        Assert.Equal(LayoutType.Wide, lake.Layout);
+        Assert.Equal(LakeVersion.Version1, lake.Version);
+        Assert.Equal("3", lake.HeightMarkers.Single().Depth);
+
+        lake.FillMeUp(new LongLakeResponse { id = 1, lake_type = "SQ", lake_version = "V2", creeks_in = "Bæk" });
+        Assert.Equal(LayoutType.Square, lake.Layout);
+        Assert.Equal(LakeVersion.Version2, lake.Version);
+        Assert.Empty(lake.HeightMarkers);
+
+        lake.FillMeUp(new LongLakeResponse { id = 2, lake_type = "TL", creeks_in = "Å" });
+        Assert.Equal(LayoutType.Square, lake.Layout);
+        Assert.Equal("Bæk", lake.CreeksIn);
+    }
+}
+
+public class TranslationRuleTests
+{
+    [Fact]
+    public void TranslationIsReadKeyByKeyAndAMissingKeySaysSo()
+    {
+        TestScene.Fresh("title | Lakes ;\r\nno separator here ;\r\nbuy_lake | Buy ;\r\n");
+
+        Assert.Equal("Lakes", AppLocalization.GetString("title"));
+        Assert.Equal("Buy", AppLocalization.GetString("buy_lake"));
+        Assert.Equal("Missing: no separator here", AppLocalization.GetString("no separator here"));
+        Assert.Equal("Missing: other", AppLocalization.GetString("other"));
+    }
+}
