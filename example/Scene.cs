@@ -275,10 +275,9 @@ public static class Scene
         packageMenu.packageContentsDecsLabel = Label("FeaturesLabel", packageObject);
         packageMenu.packagePriceLabel = Label("PriceLabel", packageObject);
         packageMenu.packageSavedLabel = Label("SavedLabel", packageObject);
-        packageMenu.Labels = new[] { Locale(contentsTitle, "package_contents_title"), Locale(packageFeaturesTitle, "package_features") };
-        GameObject buyPackage = Button("BuyButton", Node("BuyRow", Node("Content", Node("Panel", packageObject))));
-        Label("Label", buyPackage, "");
+        GameObject buyPackage = Button("BuyButton", Node("Content", Node("Panel", packageObject)));
         Add<BuyPackageButton>(buyPackage).purchaser = purchase;
+        packageMenu.Labels = new[] { Locale(contentsTitle, "package_contents_title"), Locale(packageFeaturesTitle, "package_features"), Locale(Label("Label", buyPackage), "buy_lake") };
         MenuButton("Back", packageObject, mainMenu, MainMenu.MenuState.LakePurchase);
 
         // Buying: the three tabs.
@@ -487,16 +486,18 @@ public static class Scene
         sync.Labels = new[] { Locale(Label("Title", syncObject), "sync_title"), Locale(Label("Info", syncObject), "sync_info"), Locale(Label("Label", syncButton), "sync_button") };
         MenuButton("Back", syncObject, mainMenu, MainMenu.MenuState.Main);
 
-        // The map: one object for the Denmark map and the lake map, as MapMenu serves both.
+        // The map: one menu object for the Denmark map and the lake map, as MapMenu serves both.
         GameObject mapObject = Menu("Map", MainMenu.MenuState.MapDisplay, false);
         menus.Add(new MainMenu.MenuObject { gameObject = mapObject, state = MainMenu.MenuState.LakeMapMenu });
         MapMenu mapMenu = Add<MapMenu>(mapObject);
         mainMenu.mapMenu = mapMenu;
 
-        GameObject pinsObject = Node("Pins", mapObject);
+        // The map's UI stays beside the menus: LakeManager shows and hides its parts.
+        GameObject mapUI = Node("MapUI", ui);
+        GameObject pinsObject = Node("Pins", mapUI);
         DisplayLakes displayLakes = Add<DisplayLakes>(pinsObject);
         manager.lakeDisplayer = displayLakes;
-        GameObject pinPopUp = Node("PinPopUp", mapObject, false);
+        GameObject pinPopUp = Node("PinPopUp", mapUI, false);
         Add<LakePinAnchor>(pinPopUp);
         Pop(pinPopUp);
         GameObject pinButtonObject = Button("PinButton", pinPopUp);
@@ -523,13 +524,14 @@ public static class Scene
         pin.lakeDisplayer = displayLakes;
         displayLakes.pinTemplate = pin;
 
-        GameObject denmarkButtons = Node("DenmarkButtons", mapObject);
+        GameObject denmarkButtons = Node("DenmarkButtons", mapUI);
         SimpleMenuButton mapBack = MenuButton("Back", denmarkButtons, mainMenu, MainMenu.MenuState.Main);
-        GameObject searchObject = Button("SearchButton", denmarkButtons);
+        mapBack.gameObject.SetActive(false);
+        GameObject searchObject = Button("SearchButton", denmarkButtons, false);
         SearchButton searchButton = Add<SearchButton>(searchObject);
         SearchScript searchScript = Add<SearchScript>(searchObject);
         manager.searchButton = searchButton;
-        GameObject toggleBar = Node("ToggleBar", denmarkButtons);
+        GameObject toggleBar = Node("ToggleBar", denmarkButtons, false);
         Add<UIDraggablePanel>(toggleBar);
         GameObject toggleObject = Button("ToggleButton", Node("Track", toggleBar));
         ToggleButton toggle = Add<ToggleButton>(toggleObject);
@@ -541,7 +543,7 @@ public static class Scene
         manager.DenmarkButtons = new[] { Fade(mapBack.gameObject), Fade(searchObject), Fade(toggleBar) };
         manager.LakeToogle = new[] { toggleBar.GetComponent<TweenAlpha>() };
 
-        GameObject lakeButtons = Node("LakeButtons", mapObject);
+        GameObject lakeButtons = Node("LakeButtons", mapUI);
         SimpleMenuButton lakeBack = MenuButton("Back", lakeButtons, mainMenu, MainMenu.MenuState.LakeMenu);
         lakeBack.gameObject.SetActive(false);
         openLakeButton.lakeBackButton = lakeBack;
@@ -549,7 +551,7 @@ public static class Scene
         Add<CloseLakeInfo>(closeInfo);
         manager.LakeButtons = new[] { Fade(lakeBack.gameObject), Fade(closeInfo) };
 
-        GameObject searchBox = Node("SearchBox", mapObject, false);
+        GameObject searchBox = Node("SearchBox", mapUI, false);
         Sprite("Background", searchBox);
         UIInput searchInput = TextField("SearchInput", searchBox);
         SearchButtonBar bar = Add<SearchButtonBar>(searchBox);
@@ -560,8 +562,8 @@ public static class Scene
         searchButton.searchInputTween = Pop(searchBox, searchObject, "AnimationFinished");
         searchButton.searchScript = searchScript;
         searchButton.lakeDisplayer = displayLakes;
-        searchButton.BackgroundSprite = Node("SearchBackground", mapObject, false).transform;
-        GameObject results = Node("Results", mapObject, false);
+        searchButton.BackgroundSprite = Node("SearchBackground", mapUI, false).transform;
+        GameObject results = Node("Results", mapUI, false);
         Add<UIDraggablePanel>(results);
         Add<PlaceResultsPanel>(results);
         GameObject resultGrid = Node("Grid", results);
@@ -574,14 +576,14 @@ public static class Scene
         searchScript.searchGrid = Add<UIGrid>(resultGrid);
         searchScript.searchGrid.sorted = true;
         searchScript.searchResultsPanel = results.transform;
-        searchScript.searchInfoBoxSprite = Sprite("SearchInfoBox", mapObject).transform;
+        searchScript.searchInfoBoxSprite = Sprite("SearchInfoBox", mapUI).transform;
         searchScript.searchInfoBoxSprite.gameObject.SetActive(false);
         searchScript.lakeSearchTransform = resultRow.transform;
         searchScript.mapToggle = toggleBar.transform;
         searchScript.toggleButtonAnimation = toggleBar.GetComponent<TweenAlpha>();
         searchScript.toggleBackgroundAnimation = Fade(toggleBackground);
         searchScript.lakeDisplayer = displayLakes;
-        GameObject searchFail = Node("SearchFailPopUp", mapObject, false);
+        GameObject searchFail = Node("SearchFailPopUp", mapUI, false);
         searchButton.searchFailedPopUpTween = Pop(searchFail);
         searchButton.failPopUpHeader = Label("Header", searchFail);
         searchButton.failPopUpInfo = Label("Info", searchFail);
@@ -589,11 +591,11 @@ public static class Scene
         Add<RetryLakeSearchConnectButton>(retrySearch);
         searchButton.failPopUpButton = Label("Label", retrySearch);
 
-        GameObject loadPanel = Node("LoadPanel", mapObject, false);
+        GameObject loadPanel = Node("LoadPanel", mapUI, false);
         Add<OpeningLakeLabel>(Label("OpeningLabel", loadPanel).gameObject);
         manager.loadPanel = loadPanel;
-        manager.progressBar = Add<UISlider>(Node("ProgressBar", mapObject, false));
-        GameObject lakeFail = Node("LakeFailPopUp", mapObject, false);
+        manager.progressBar = Add<UISlider>(Node("ProgressBar", mapUI, false));
+        GameObject lakeFail = Node("LakeFailPopUp", mapUI, false);
         manager.failPopUpTween = Pop(lakeFail);
         manager.failPopUpHeader = Label("Header", lakeFail);
         manager.failPopUpInfo = Label("Info", lakeFail);

@@ -36,8 +36,8 @@ public class LakePackageMenu : MonoBehaviour {
             packagePriceLabel.text = AppLocalization.GetString ("package_price") + lakePackage.price_dkk + " kr.";
             packageSavedLabel.text = AppLocalization.GetString ("package_saved") + ": " + savedAmount () + " kr.";
         } else {
-            packagePriceLabel.text = AppLocalization.GetString ("package_price") + lakePackage.price_eur + "â‚¬";
-            packageSavedLabel.text = AppLocalization.GetString ("package_saved") + ": " + savedAmount () + "â‚¬";
+            packagePriceLabel.text = AppLocalization.GetString ("package_price") + lakePackage.price_eur + "€";
+            packageSavedLabel.text = AppLocalization.GetString ("package_saved") + ": " + savedAmount () + "€";
         }
         
 

@@ -101,8 +101,9 @@ public static class MapServer
 
     static byte[] Compute(string path, string query, string data)
     {
-        List<JObject> lakes = JArray.Parse(File.ReadAllText(Path.Combine(data, "lakes.json"))).Cast<JObject>().ToList();
-        IEnumerable<JObject> published = lakes.Where(l => (bool)l["published"]);
+        Lazy<List<JObject>> all = new Lazy<List<JObject>>(() => JArray.Parse(File.ReadAllText(Path.Combine(data, "lakes.json"))).Cast<JObject>().ToList());
+        List<JObject> lakes = path.StartsWith("/getLake") ? all.Value : null;
+        IEnumerable<JObject> published = lakes == null ? null : lakes.Where(l => (bool)l["published"]);
         switch (path)
         {
             case "/getLakes/":
