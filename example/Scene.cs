@@ -142,6 +142,7 @@ public static class Scene
 
     public static void Build()
     {
+        roots.Clear();
         // Services that live for the whole app.
         GameObject localizationObject = Node("AppLocalization");
         Add<AppLocalization>(localizationObject);

@@ -63,10 +63,13 @@ public class DisplayLakes : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Switches between no panel and the search panel; either way the open pin closes.
+	/// Switches between no panel and the search panel: leaving the search closes it, and either
+	/// way the open pin closes.
 	/// </summary>
 	public void SetPanel(PanelDisplayState state)
 	{
+		if (state == PanelDisplayState.none && panelState == PanelDisplayState.search)
+			LakeManager.Instance.DisableButtonMenus();
 		panelState = state;
 		if (pinButton.IsActive)
 			pinButton.DeSelect();
