@@ -84,12 +84,13 @@ public class GetLocation : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The marker shows only on a map, and only when the position lies within its bounds.
+	/// The marker shows only on a map, the Denmark map or an open lake's, and only when the
+	/// position lies within its bounds.
 	/// </summary>
 	void Update()
 	{
 		bool show = false;
-		if (IsGPSActive && LakeManager.Instance.state == LakeManager.DisplayState.Map)
+		if (IsGPSActive && (LakeManager.Instance.Denmark.activeSelf || LakeManager.Instance.CurrentLake != null))
 		{
 			LocationInfo location = Input.location.lastData;
 			float u = (location.longitude - lowerLeftLong) / (upperRightLong - lowerLeftLong);
