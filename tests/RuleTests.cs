@@ -137,3 +137,57 @@ public class TranslationRuleTests
         Assert.Equal("Missing: other", AppLocalization.GetString("other"));
     }
 }
+
+public class PopUpRuleTests
+{
+    [Fact]
+    public void ClosingAPopUpRunsItsActionThenShowsTheNextInTheQueue()
+    {
+        TestScene.Fresh("first | First ;\r\nsecond | Second ;\r\n");
+        int closed = 0;
+        PopUpBuilder.get.DisplayPopUp("first", "first", () => closed += 1);
+        PopUpBuilder.get.DisplayPopUp("second", "second", () => closed += 10);
+        PopUpButton ok = new GameObject("OkButton").AddComponent<PopUpButton>();
+
+        ok.SendMessage("OnClick");
+        Assert.Equal(1, closed);
+        Assert.Equal("Second", TestScene.PopUp.titleLabel.text);
+
+        ok.SendMessage("OnClick");
+        Assert.Equal(11, closed);
+    }
+}
+
+public class ScreenFitTests
+{
+    static GameObject Find(string path)
+    {
+        return Engine.Hierarchy().First(go => go.Path.EndsWith(path));
+    }
+
+    [Fact]
+    public void LayoutsMadeFor640WideTwoByThreeFitATallerScreen()
+    {
+        TestScene.Fresh();
+        Environment.SetEnvironmentVariable("UNITY_SCREEN", "640x1136");
+        try
+        {
+            Engine.Clear();
+            Scene.Build();
+            foreach (string menu in new[] { "Menus/Contact", "Menus/Favorites", "MapUI/SearchBox", "MapUI/Results" })
+                Find(menu).SetActive(true);
+            TestScene.Frames(3);
+
+            Assert.Equal(401, Find("Contact/Panel/Text").GetComponent<UILabel>().lineWidth);
+            Assert.Equal(500.85f, Find("FavoriteRow/Background").transform.localScale.x, 2);
+            Assert.Equal(401, Find("FavoriteRow/TitleLabel").GetComponent<UILabel>().lineWidth);
+            Assert.Equal(320f, Find("SearchBox/SearchInput").GetComponent<BoxCollider>().extents.x);
+            Assert.Equal(320f, Find("MapUI/Results").transform.localPosition.x);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("UNITY_SCREEN", null);
+            Engine.Clear();
+        }
+    }
+}
