@@ -401,44 +401,43 @@ public static class Scene
         };
         MenuButton("Back", buyObject, mainMenu, MainMenu.MenuState.Main);
 
-        // Bought lakes and favourites: a row template with its open button.
-        Func<GameObject, MainMenu.MenuState, OpenLake> OpenButton = (row, state) =>
+        // Bought lakes and favourites: a list whose row template has an open button.
+        Func<string, MainMenu.MenuState, GameObject> RowMenu = (name, state) =>
         {
+            GameObject go = Menu(name, state, false);
+            MenuButton("Back", go, mainMenu, MainMenu.MenuState.Main);
+            return go;
+        };
+        Func<GameObject, string, MainMenu.MenuState, FavoriteLakeButton> Row = (menu, name, state) =>
+        {
+            GameObject row = Node(name, List(menu));
+            FavoriteLakeButton rowButton = (FavoriteLakeButton)row.AddComponent(state == MainMenu.MenuState.PurchasedLakes ? typeof(BoughtLakeButton) : typeof(FavoriteLakeButton));
+            rowButton.lakeLabel = Label("TitleLabel", row);
+            rowButton.contentsLabel = Label("ContentsLabel", row);
             GameObject open = Button("OpenButton", row);
             Label("Label", open);
-            Add<UIImageButton>(open);
-            OpenLake openLake = Add<OpenLake>(open);
-            openLake.lakeMenuObject = lakeMenuObject;
-            openLake.lakeMenuBuyObject = singleObject;
-            openLake.myState = state;
-            return openLake;
+            rowButton.lakeButton = Add<OpenLake>(open);
+            rowButton.lakeButton.lakeMenuObject = lakeMenuObject;
+            rowButton.lakeButton.lakeMenuBuyObject = singleObject;
+            rowButton.lakeButton.myState = state;
+            return rowButton;
         };
-        GameObject myLakesObject = Menu("MyLakes", MainMenu.MenuState.PurchasedLakes, false);
+        GameObject myLakesObject = RowMenu("MyLakes", MainMenu.MenuState.PurchasedLakes);
         LakesPurchasedMenu myLakes = Add<LakesPurchasedMenu>(myLakesObject);
         myLakes.menuTitle = Label("Title", myLakesObject);
         myLakes.searchInput = TextField("SearchInput", myLakesObject);
-        GameObject boughtRow = Node("BoughtRow", List(myLakesObject));
-        BoughtLakeButton bought = Add<BoughtLakeButton>(boughtRow);
-        bought.lakeLabel = Label("TitleLabel", boughtRow);
-        bought.contentsLabel = Label("ContentsLabel", boughtRow);
-        bought.lakeButton = OpenButton(boughtRow, MainMenu.MenuState.PurchasedLakes);
+        BoughtLakeButton bought = (BoughtLakeButton)Row(myLakesObject, "BoughtRow", MainMenu.MenuState.PurchasedLakes);
         myLakes.boughtLakeButton = bought;
-        myLakes.lakeScaler = RowScaler(boughtRow, bought.lakeButton.GetComponent<UIImageButton>(), bought.lakeLabel, bought.contentsLabel);
+        myLakes.lakeScaler = RowScaler(bought.gameObject, Add<UIImageButton>(bought.lakeButton.gameObject), bought.lakeLabel, bought.contentsLabel);
         manager.boughtLakeButton = bought;
-        MenuButton("Back", myLakesObject, mainMenu, MainMenu.MenuState.Main);
 
-        GameObject favoritesObject = Menu("Favorites", MainMenu.MenuState.FavoritesLakes, false);
+        GameObject favoritesObject = RowMenu("Favorites", MainMenu.MenuState.FavoritesLakes);
         FavoritesMenu favorites = Add<FavoritesMenu>(favoritesObject);
         favorites.menuTitle = Label("Title", favoritesObject);
-        GameObject favoriteRow = Node("FavoriteRow", List(favoritesObject));
-        FavoriteLakeButton favoriteButton = Add<FavoriteLakeButton>(favoriteRow);
-        favoriteButton.lakeLabel = Label("TitleLabel", favoriteRow);
-        favoriteButton.contentsLabel = Label("ContentsLabel", favoriteRow);
-        favoriteButton.lakeButton = OpenButton(favoriteRow, MainMenu.MenuState.FavoritesLakes);
+        FavoriteLakeButton favoriteButton = Row(favoritesObject, "FavoriteRow", MainMenu.MenuState.FavoritesLakes);
         favorites.favoriteButton = favoriteButton;
-        favorites.lakeScaler = RowScaler(favoriteRow, favoriteButton.lakeButton.GetComponent<UIImageButton>(), favoriteButton.lakeLabel, favoriteButton.contentsLabel);
+        favorites.lakeScaler = RowScaler(favoriteButton.gameObject, Add<UIImageButton>(favoriteButton.lakeButton.gameObject), favoriteButton.lakeLabel, favoriteButton.contentsLabel);
         manager.favoriteButton = favoriteButton;
-        MenuButton("Back", favoritesObject, mainMenu, MainMenu.MenuState.Main);
 
         // News, a news piece, contact and restoring purchases.
         GameObject newsPieceObject = Menu("NewsPiece", MainMenu.MenuState.NewsPiece, false);

@@ -1,20 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// A row of the bought lakes list. Its lake is the one the row's open button opens.
+/// A row of the bought lakes list: a lake row as in the favourites list, that sets itself up.
 /// </summary>
-public class BoughtLakeButton : MonoBehaviour
+public class BoughtLakeButton : FavoriteLakeButton
 {
-	public UILabel lakeLabel;
-	public UILabel contentsLabel;
-	public OpenLake lakeButton;
-
-	public Lake lake
-	{
-		get { return lakeButton.lake; }
-		set { lakeButton.lake = value; }
-	}
-
 	public void SetupButton(Lake lakeIn)
 	{
 		lake = lakeIn;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A row of the favourites list. Its lake is the one the row's open button opens.
+/// A lake row of the favourites list. Its lake is the one the row's open button opens.
 /// </summary>
 public class FavoriteLakeButton : MonoBehaviour
 {
