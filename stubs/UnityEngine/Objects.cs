@@ -142,8 +142,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
         /// <summary>The names from the root down, joined by '/'.</summary>
         public string Path
         {
@@ -160,7 +158,6 @@ namespace UnityEngine
         public Camera camera { get { return GetComponent<Camera>(); } }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() where T : Component { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
@@ -202,8 +199,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public void SetSiblingIndex(int index) { parentTransform.children.Remove(this); parentTransform.children.Insert(index, this); }
 
         /// <summary>The direct child of that name, active or not; a path "a/b" goes down level by level.</summary>
@@ -245,7 +240,6 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     public class Collider : Component
@@ -265,7 +259,7 @@ namespace UnityEngine
     /// <summary>A camera looking straight down, with a 60 degree vertical field of view.</summary>
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
+        const float fieldOfView = 60f;
 
         public static Camera main
         {

@@ -119,7 +119,6 @@ namespace UnityEngine
         public bool isEnabledByUser { get { return !string.IsNullOrEmpty(Setting); } }
         public LocationServiceStatus status { get { return serviceStatus; } }
         public void Start() { serviceStatus = isEnabledByUser ? LocationServiceStatus.Running : LocationServiceStatus.Failed; }
-        public void Stop() { serviceStatus = LocationServiceStatus.Stopped; }
 
         public LocationInfo lastData
         {
