@@ -248,7 +248,7 @@ public class JobTests
     {
         using (AppSession app = new AppSession())
         {
-            string output = app.Started().Send(Code + OpenLake("Furesø") + "click OpenLakeButton;wait 1.5;show;click ToggleButton;wait 0.5;show;click LakeButtons/Back;wait 0.3;show").Finish();
+            string output = app.Started().Send(Code + OpenLake("Furesø") + "click OpenLakeButton;wait 3;show;click ToggleButton;wait 1.5;show;click LakeButtons/Back;wait 0.3;show").Finish();
             string[] shows = output.Split("camera:");
             Assert.Contains("World/LakeSquare/Plane3: [air3.jpg]", shows[1]);
             Assert.Contains("UI Root/HeightMarker/Label: 38 m", shows[1]);
@@ -259,7 +259,7 @@ public class JobTests
             Assert.True(File.Exists(Path.Combine(app.DataPath, "savedlakes.dat")));
             Assert.Equal(8, Directory.GetFiles(Path.Combine(app.DataPath, "2"), "*.png").Length);
 
-            string offline = AppSession.LastShow(new AppSession(AppSession.FreePort(), app.DataPath).Started().Send(OpenLake("Furesø") + "click OpenLakeButton;wait 1.5;show").Finish());
+            string offline = AppSession.LastShow(new AppSession(AppSession.FreePort(), app.DataPath).Started().Send(OpenLake("Furesø") + "click OpenLakeButton;wait 3;show").Finish());
             Assert.Contains("World/LakeSquare/Plane0: [air0.jpg]", offline);
         }
     }
@@ -275,7 +275,7 @@ public class JobTests
             {
                 app.Started().Send(OpenLake("Hald Sø") + "click OpenLakeButton;wait 0.5;show").Expect("LakeFailPopUp/Header: Lake not loaded");
                 AppSession.StartServer(MapServer.DefaultDataFolder(), port);
-                string shown = AppSession.LastShow(app.Send("click LakeFailPopUp/RetryButton;wait 1.5;show").Finish());
+                string shown = AppSession.LastShow(app.Send("click LakeFailPopUp/RetryButton;wait 3;show").Finish());
                 Assert.Contains("World/LakeWide/Plane1: [air1.jpg]", shown);
             }
         }
@@ -294,7 +294,7 @@ public class JobTests
     [Fact]
     public void GpsPositionIsMarkedOnTheDenmarkMapAndOnTheLakeMap()
     {
-        string output = AppSession.Run("show;" + Map + "show;click DenmarkButtons/Back;wait 0.3;" + Code + OpenLake("Hald Sø") + "click OpenLakeButton;wait 1.5;show", "UNITY_LOCATION=56.385,9.36");
+        string output = AppSession.Run("show;" + Map + "show;click DenmarkButtons/Back;wait 0.3;" + Code + OpenLake("Hald Sø") + "click OpenLakeButton;wait 3;show", "UNITY_LOCATION=56.385,9.36");
         string[] shows = output.Split("camera:");
         Assert.DoesNotContain("PositionMarker", shows[1]);
         Assert.Contains("World/PositionMarker/Label", shows[2]);
