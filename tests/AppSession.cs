@@ -87,19 +87,25 @@ sealed class AppSession : IDisposable
     /// <summary>Waits until start-up is done (the loading label is gone); what is printed from here on counts.</summary>
     public AppSession Started()
     {
+        return ShowUntil(shown => !shown.Contains("LoadingLabel"));
+    }
+
+    /// <summary>Shows the screen until what it shows passes the check; what is printed from here on counts.</summary>
+    public AppSession ShowUntil(Func<string, bool> check)
+    {
         for (int i = 0; i < 100; i++)
         {
             int shows = Output.Split("unknown command: shown").Length;
             Send("wait 0.1;show;shown");
             while (Output.Split("unknown command: shown").Length == shows && !process.HasExited)
                 Thread.Sleep(20);
-            if (!LastShow(Output).Contains("LoadingLabel"))
+            if (check(LastShow(Output)))
             {
                 mark = Output.Length;
                 return this;
             }
         }
-        throw new TimeoutException("the app did not start");
+        throw new TimeoutException("the app never showed what was awaited");
     }
 
     public AppSession Send(string commands)

@@ -117,11 +117,10 @@ public class JobTests
         File.Move(Path.Combine(data, "lakes.json"), Path.Combine(data, "lakes.off"));
         using (AppSession app = new AppSession(AppSession.StartServer(data)))
         {
-            app.Send("wait 1.5;click SearchButton;wait 0.5;show").Expect("SearchFailPopUp/Header: No connection");
+            app.ShowUntil(shown => shown.Contains("DenmarkButtons/Back")).Send("click SearchButton;wait 0.5;show").Expect("SearchFailPopUp/Header: No connection");
             File.Move(Path.Combine(data, "lakes.off"), Path.Combine(data, "lakes.json"));
-            string shown = AppSession.LastShow(app.Send("click SearchFailPopUp/RetryButton;wait 1;show").Finish());
-            Assert.Contains("Main/MapDisplayButton/Label: Map of Denmark", shown);
-            Assert.DoesNotContain("LoadingLabel", shown);
+            app.Send("click SearchFailPopUp/RetryButton").Started();
+            Assert.Contains("Main/MapDisplayButton/Label: Map of Denmark", AppSession.LastShow(app.Output));
         }
     }
 
