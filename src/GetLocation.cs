@@ -71,7 +71,7 @@ public class GetLocation : MonoBehaviour
 
 	public void GoBackToDenmark()
 	{
-		SetBounds(mapHalfSizes.Length > 0 ? mapHalfSizes[0] : Vector3.one, denmarkLowerLeftLat, denmarkLowerLeftLong, denmarkUpperRightLat, denmarkUpperRightLong);
+		SetBounds(mapHalfSizes[0], denmarkLowerLeftLat, denmarkLowerLeftLong, denmarkUpperRightLat, denmarkUpperRightLong);
 	}
 
 	void SetBounds(Vector3 size, float llLat, float llLong, float urLat, float urLong)

@@ -68,13 +68,17 @@ public class LakePurchase : MonoBehaviour
         SecuredPlayerPrefs.Save();
     }
 
+    /// <summary>
+    /// In LakeManager.LakeToProductString's pattern: the id padded to three digits.
+    /// </summary>
     public string PackageToProductString(LakePackageResponse package)
     {
-        if (package.id < 10)
-            return "lakemap.package.dk.00" + package.id;
-        if (package.id < 100)
-            return "lakemap.package.dk.0" + package.id;
-        return "lakemap.package.dk." + package.id;
+        return "lakemap.package.dk." + package.id.ToString("000");
+    }
+
+    string LakeToProductString(Lake lake)
+    {
+        return LakeManager.Instance.LakeToProductString(new ShortLakeResponse { id = lake.Id });
     }
 
     string SubscriptionToProductString(global::BuySubscription.SubscriptionType type)
@@ -104,7 +108,7 @@ public class LakePurchase : MonoBehaviour
     {
         List<string> products = new List<string>(productIdentifiers);
         foreach (Lake lake in LakeManager.Instance.Lakes)
-            products.Add(LakeManager.Instance.LakeToProductString(new ShortLakeResponse { id = lake.Id }));
+            products.Add(LakeToProductString(lake));
         foreach (global::BuySubscription.SubscriptionType type in Enum.GetValues(typeof(global::BuySubscription.SubscriptionType)))
             products.Add(SubscriptionToProductString(type));
         productIdentifiers = AppStore.RequestProductData(products.Distinct().ToArray());
@@ -162,7 +166,7 @@ public class LakePurchase : MonoBehaviour
         }
         foreach (Lake lake in LakeManager.Instance.Lakes)
         {
-            if (transaction.productIdentifier == LakeManager.Instance.LakeToProductString(new ShortLakeResponse { id = lake.Id }))
+            if (transaction.productIdentifier == LakeToProductString(lake))
                 lake.BuyLake();
         }
     }

@@ -190,9 +190,14 @@ namespace UnityEngine
             return true;
         }
 
+        static bool IsRunning(MonoBehaviour b)
+        {
+            return !b.destroyed && b.enabled && b.awoken && b.gameObject.activeInHierarchy;
+        }
+
         static IEnumerable<MonoBehaviour> Running()
         {
-            return components.OfType<MonoBehaviour>().Where(b => !b.destroyed && b.enabled && b.awoken && b.gameObject.activeInHierarchy).ToArray();
+            return components.OfType<MonoBehaviour>().Where(IsRunning).ToArray();
         }
 
         /// <summary>One frame: Start, FixedUpdate steps, Update, coroutines, OnGUI, then Destroy.</summary>
@@ -203,7 +208,7 @@ namespace UnityEngine
             deltaTime = now - time;
             time = now;
             foreach (MonoBehaviour behaviour in Running())
-                if (!behaviour.started && Running().Contains(behaviour))
+                if (!behaviour.started && IsRunning(behaviour))
                 {
                     behaviour.started = true;
                     Invoke(behaviour, "Start", null, false);
@@ -218,7 +223,7 @@ namespace UnityEngine
             if (time - lastFixed >= Time.fixedDeltaTime)
                 lastFixed = time;
             foreach (MonoBehaviour behaviour in Running())
-                if (behaviour.started && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy && behaviour.enabled)
+                if (behaviour.started && IsRunning(behaviour))
                     Invoke(behaviour, "Update", null, false);
             foreach (Coroutine coroutine in coroutines.ToArray())
             {

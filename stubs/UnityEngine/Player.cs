@@ -84,6 +84,7 @@ namespace UnityEngine
                 return;
             string rest = words.Length > 1 ? words[1] : string.Empty;
             string[] args = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] pathAndText = rest.Split(new[] { ' ' }, 2);
             try
             {
                 switch (words[0])
@@ -92,7 +93,7 @@ namespace UnityEngine
                         Click(rest);
                         break;
                     case "type":
-                        Type(args.Length > 0 ? args[0] : string.Empty, args.Length > 0 ? rest.Substring(rest.IndexOf(args[0]) + args[0].Length).TrimStart() : string.Empty);
+                        Type(pathAndText[0], pathAndText.Length > 1 ? pathAndText[1] : string.Empty);
                         break;
                     case "wait":
                         RunFor(Number(args[0]));
@@ -111,8 +112,7 @@ namespace UnityEngine
                         break;
                     case "back":
                         Input.keyUp = KeyCode.Escape;
-                        Engine.Frame();
-                        Input.keyUp = KeyCode.None;
+                        Frame();
                         break;
                     default:
                         output.WriteLine("unknown command: " + line);
