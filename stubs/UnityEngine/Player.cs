@@ -95,6 +95,9 @@ namespace UnityEngine
                     case "type":
                         Type(pathAndText[0], pathAndText.Length > 1 ? pathAndText[1] : string.Empty);
                         break;
+                    case "submit":
+                        Type(pathAndText[0], pathAndText.Length > 1 ? pathAndText[1] : string.Empty, true);
+                        break;
                     case "wait":
                         RunFor(Number(args[0]));
                         break;
@@ -143,7 +146,8 @@ namespace UnityEngine
             UICamera.hoveredObject = null;
         }
 
-        static void Type(string path, string text)
+        /// <summary>Types into a text field; a submit also presses the keyboard's done key in the same frame.</summary>
+        static void Type(string path, string text, bool submit = false)
         {
             GameObject target = Find(path);
             UIInput field = target == null ? null : target.GetComponent<UIInput>();
@@ -154,6 +158,7 @@ namespace UnityEngine
             }
             field.selected = true;
             field.text = text;
+            field.selected = !submit;
         }
 
         static void Show()
