@@ -67,7 +67,9 @@ public class BuyLake : LakeBuyBehavoir {
         foreach (Lake lake in LakeManager.Instance.Lakes) {
             if (count == 0) {
                 // The template item itself is reused for the first lake and is never added to the
-                // spawned list, so DestroyOldObjects does not remove it.
+                // spawned list, so DestroyOldObjects does not remove it. Its info button, hidden by
+                // a search without matches, shows again.
+                lakeInfoButton.infoButton.gameObject.SetActive(true);
                 lakeInfoButton.SetupButton (lake);
                 this.prioritizeSearch(lakeInfoButton.gameObject, lake.Name);
             } else {
@@ -109,9 +111,9 @@ public class BuyLake : LakeBuyBehavoir {
     private IEnumerator DoUpdateSearch ()
     {
         
-        // Cuts off the last character, which is expected to be the caret "|" that NGUI appends
-        // while typing; if it is missing, a real letter is dropped instead.
-        lastUItext = searchInput.label.processedText.Substring(0,searchInput.label.processedText.Length-1);
+        // Cuts off the caret "|" that NGUI appends while typing; without a caret the text stays
+        // whole.
+        lastUItext = searchInput.label.processedText.Substring(0,searchInput.label.processedText.Length - (searchInput.label.processedText.EndsWith("|") ? 1 : 0));
                 
         DestroyOldObjects ();
 

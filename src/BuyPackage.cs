@@ -60,7 +60,9 @@ public class BuyPackage : LakeBuyBehavoir {
 
         foreach (LakePackageResponse package in LakeManager.Instance.AvailablePackages) {
             if (count == 0) {
-                // The template button holds the first package and is never destroyed.
+                // The template button holds the first package and is never destroyed; its info
+                // button, hidden by a search without matches, shows again.
+                lakePackageButton.lakeInfoButton.gameObject.SetActive(true);
                 lakePackageButton.SetupButton (package);
                 this.prioritizeSearch(lakePackageButton.gameObject, package.name);
             } else {
@@ -98,8 +100,8 @@ public class BuyPackage : LakeBuyBehavoir {
     private IEnumerator DoUpdateSearch ()
     {
 
-        // Cuts off the trailing caret "|"; if the text has no caret, a real letter is lost.
-        lastUItext = searchInput.label.processedText.Substring(0,searchInput.label.processedText.Length - 1);
+        // Cuts off the trailing caret "|" that the label shows while the field is selected.
+        lastUItext = searchInput.label.processedText.Substring(0,searchInput.label.processedText.Length - (searchInput.label.processedText.EndsWith("|") ? 1 : 0));
 
         DestroyOldObjects ();
 

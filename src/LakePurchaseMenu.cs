@@ -81,7 +81,8 @@ public class LakePurchaseMenu : MonoBehaviour
             if (count == 0)
             {
                 // The template itself shows the first item, so it is never destroyed and only
-                // rebound to new data.
+                // rebound to new data; its info button, hidden by a search without hits, shows again.
+                lakePackageButton.lakeInfoButton.gameObject.SetActive(true);
                 lakePackageButton.SetupButton(package);
                 prioritizeSearch(lakePackageButton.gameObject, package.name);
             }
@@ -103,6 +104,7 @@ public class LakePurchaseMenu : MonoBehaviour
         {
             if (count == 0)
             {
+                lakeInfoButton.infoButton.gameObject.SetActive(true);
                 lakeInfoButton.SetupButton(lake);
                 prioritizeSearch(lakeInfoButton.gameObject, lake.Name);
             }
@@ -155,9 +157,9 @@ public class LakePurchaseMenu : MonoBehaviour
     /// </summary>
     IEnumerator DoUpdateSearch()
     {
-        // The last character of processedText is dropped, which Update expects to be the input
-        // caret. A one-character "ab|" gives "ab".
-        lastUItext = searchInput.label.processedText.Substring(0, searchInput.label.processedText.Length - 1);
+        // The input caret that ends processedText while the field is selected is dropped: "ab|"
+        // gives "ab", and "ab" stays "ab".
+        lastUItext = searchInput.label.processedText.Substring(0, searchInput.label.processedText.Length - (searchInput.label.processedText.EndsWith("|") ? 1 : 0));
         DestroyOldObjects();
         foundLakes.Clear();
         foundPackages.Clear();

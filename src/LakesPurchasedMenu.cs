@@ -103,12 +103,12 @@ public class LakesPurchasedMenu : MonoBehaviour
 
     IEnumerator DoUpdateSearch()
     {
-        // Drops the trailing caret character from the label text. Here the search runs over all
-        // lakes, not only the bought ones.
-        lastUItext = searchInput.label.processedText.Substring(0, searchInput.label.processedText.Length - 1);
+        // Drops the trailing caret character, if any, from the label text. The search runs over
+        // the bought lakes only.
+        lastUItext = searchInput.label.processedText.Substring(0, searchInput.label.processedText.Length - (searchInput.label.processedText.EndsWith("|") ? 1 : 0));
         DestroyOldObjects();
         foundLakes.Clear();
-        foreach (Lake lake in LakeManager.Instance.Lakes)
+        foreach (Lake lake in LakeManager.Instance.BoughtLakes)
         {
             if (lake.CheckKey(lastUItext))
                 foundLakes.Add(lake);

@@ -25,10 +25,9 @@ public class SearchButton : MonoBehaviour
 	void OnClick()
 	{
 		// Each click toggles search on or off.
-		isActive = !isActive;
-		
-		if (isActive)
+		if (!isActive)
 		{
+			isActive = true;
 			if (LakeManager.Instance.Initialized)
 			{
 				DoStartSearch();

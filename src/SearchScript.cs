@@ -68,9 +68,9 @@ public class SearchScript : MonoBehaviour
             searchInfoBoxSprite.gameObject.SetActive(true);
             isPanelShowing = true;
         }
-        // Drops the label's last character, which Update treats as the caret "|"; "Abc|" searches
-        // for "Abc".
-        lastUItext = searchInput.label.processedText.Substring(0, searchInput.label.processedText.Length - 1);
+        // Drops the caret "|" that the label shows while the field is selected; "Abc|" searches
+        // for "Abc", as "Abc" does once the field has lost its focus.
+        lastUItext = searchInput.label.processedText.Substring(0, searchInput.label.processedText.Length - (searchInput.label.processedText.EndsWith("|") ? 1 : 0));
         foreach (GameObject lakeButton in spawnedLakes)
         {
             NGUITools.Destroy(lakeButton);
