@@ -118,6 +118,7 @@ public class LakeManager : UnityEngine.MonoBehaviour
         else
         {
             UnityEngine.Object.DestroyImmediate(base.gameObject);
+            return;
         }
         this.initialized = false;
         this.hasLoadedHeightMarkers = false;
@@ -200,9 +201,12 @@ public class LakeManager : UnityEngine.MonoBehaviour
                 yield return new UnityEngine.WaitForSeconds(0.1f);
                 maxWait -= 0.1f;
             }
-            SecuredPlayerPrefs.SetString("longlakesall", this.www.text);
-            SecuredPlayerPrefs.Save();
-            this.longLakes = JsonFx.Json.JsonReader.Deserialize<LongLakeResponse[]>(this.www.text);
+            if (!LakeManager.WWWHasError(this.www, maxWait))
+            {
+                SecuredPlayerPrefs.SetString("longlakesall", this.www.text);
+                SecuredPlayerPrefs.Save();
+            }
+            this.longLakes = JsonFx.Json.JsonReader.Deserialize<LongLakeResponse[]>(SecuredPlayerPrefs.GetString("longlakesall", string.Empty));
             yield return base.StartCoroutine(this.lakePurchase.InitPurchases());
             base.StartCoroutine(this.FinishInitialize(this.shortlakes));
         }
@@ -558,7 +562,7 @@ public class LakeManager : UnityEngine.MonoBehaviour
             this.loadedLake = JsonFx.Json.JsonReader.Deserialize<LongLakeResponse>(this.www.text);
             foreach (Lake lake in this.Lakes)
             {
-                if (this.loadedLake.id == lake.Id)
+                if (this.loadedLake != null && this.loadedLake.id == lake.Id)
                 {
                     lake.FillMeUp(this.loadedLake);
                 }
@@ -1105,14 +1109,26 @@ public class LakeManager : UnityEngine.MonoBehaviour
                         this.progressBar.sliderValue += 0.0625f;
                         this.lakePlaneMaterials[3].mainTexture = this.www.texture;
                     }
-                    System.IO.File.Move(airPhotoTempPath0, airphotoPath0);
-                    System.IO.File.Move(airPhotoTempPath2, airphotoPath2);
+                    if (System.IO.File.Exists(airPhotoTempPath0))
+                    {
+                        System.IO.File.Move(airPhotoTempPath0, airphotoPath0);
+                    }
+                    if (System.IO.File.Exists(airPhotoTempPath2))
+                    {
+                        System.IO.File.Move(airPhotoTempPath2, airphotoPath2);
+                    }
                     NoBackup4Unity.ExcludeFromBackup(airphotoPath0, false);
                     NoBackup4Unity.ExcludeFromBackup(airphotoPath2, false);
                     if (this.currentLoadedLake.Layout == LayoutType.Square)
                     {
-                        System.IO.File.Move(airPhotoTempPath3, airphotoPath3);
-                        System.IO.File.Move(airPhotoTempPath4, airphotoPath4);
+                        if (System.IO.File.Exists(airPhotoTempPath3))
+                        {
+                            System.IO.File.Move(airPhotoTempPath3, airphotoPath3);
+                        }
+                        if (System.IO.File.Exists(airPhotoTempPath4))
+                        {
+                            System.IO.File.Move(airPhotoTempPath4, airphotoPath4);
+                        }
                         NoBackup4Unity.ExcludeFromBackup(airphotoPath3, false);
                         NoBackup4Unity.ExcludeFromBackup(airphotoPath4, false);
                     }
@@ -1195,14 +1211,26 @@ public class LakeManager : UnityEngine.MonoBehaviour
                         this.progressBar.sliderValue += 0.0625f;
                         this.lakePlaneMaterials[3].mainTexture = this.www.texture;
                     }
-                    System.IO.File.Move(screenMapTempPath0, screenmapPath0);
-                    System.IO.File.Move(screenMapTempPath2, screenmapPath2);
+                    if (System.IO.File.Exists(screenMapTempPath0))
+                    {
+                        System.IO.File.Move(screenMapTempPath0, screenmapPath0);
+                    }
+                    if (System.IO.File.Exists(screenMapTempPath2))
+                    {
+                        System.IO.File.Move(screenMapTempPath2, screenmapPath2);
+                    }
                     NoBackup4Unity.ExcludeFromBackup(screenmapPath0, false);
                     NoBackup4Unity.ExcludeFromBackup(screenmapPath2, false);
                     if (this.currentLoadedLake.Layout == LayoutType.Square)
                     {
-                        System.IO.File.Move(screenMapTempPath3, screenmapPath3);
-                        System.IO.File.Move(screenMapTempPath4, screenmapPath4);
+                        if (System.IO.File.Exists(screenMapTempPath3))
+                        {
+                            System.IO.File.Move(screenMapTempPath3, screenmapPath3);
+                        }
+                        if (System.IO.File.Exists(screenMapTempPath4))
+                        {
+                            System.IO.File.Move(screenMapTempPath4, screenmapPath4);
+                        }
                         NoBackup4Unity.ExcludeFromBackup(screenmapPath3, false);
                         NoBackup4Unity.ExcludeFromBackup(screenmapPath4, false);
                     }
@@ -1264,6 +1292,7 @@ public class LakeManager : UnityEngine.MonoBehaviour
             UnityEngine.Object.DestroyImmediate(marker.gameObject);
         }
         this.currentHeightMarkers.Clear();
+        this.currentNumHeightMarker = 0;
         this.hasLoadedHeightMarkers = false;
     }
     public void CancelLakeLoad()
