@@ -134,8 +134,8 @@ public class AppLocalization : MonoBehaviour
 				if (item != null && item.Length >= 1) {
 					string[] languageKeyValue = item.Split (split2, StringSplitOptions.None);
 					if (languageKeyValue != null && languageKeyValue.Length >= 2) {
-						// Add throws if a key appears twice in one payload.
-						stringDictionary.Add (languageKeyValue [0], languageKeyValue [1].TrimEnd (';'));
+						// A key that appears twice in one payload keeps its last value.
+						stringDictionary [languageKeyValue [0]] = languageKeyValue [1].TrimEnd (';');
 					} else {
 						Debug.LogError ("Error parsing " + languageKeyValue [0]);
 					}
