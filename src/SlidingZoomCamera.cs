@@ -118,6 +118,9 @@ public class SlidingZoomCamera : MonoBehaviour {
 	
     void OnDrag(DragGesture gesture)
     {
+        // The fixed steps may never see the Started phase, so the drag's first ray is placed here.
+        if (gesture.Phase == ContinuousGesturePhase.Started)
+            lastDragHitOnScreen = gesture.StartPosition;
         if (gesture.Phase != ContinuousGesturePhase.Ended)
             dragGesture = gesture;
         else
@@ -246,6 +249,9 @@ public class SlidingZoomCamera : MonoBehaviour {
         {
             if (LakeManager.Instance.state == LakeManager.DisplayState.Map)
             {
+                if (isAnimatingToPosition)
+                    isAnimatingToPosition = false;
+
                 if (gesture.Phase == ContinuousGesturePhase.Started)
                 {
                     lastDragHitOnScreen = dragGesture.StartPosition;
@@ -270,7 +276,7 @@ public class SlidingZoomCamera : MonoBehaviour {
                 }
                 else
                 {
-                    lastDistance = new Vector3(diffX / Screen.width, 0, diffY / Screen.height) * 0.133f;
+                    lastDistance = new Vector3(-dragGesture.DeltaMove.x / Screen.width, 0, -dragGesture.DeltaMove.y / Screen.height) * 0.133f;
                     transform.position += lastDistance;
                     currentDragSpeed = new Vector2(lastDistance.x / Time.fixedDeltaTime, lastDistance.z / Time.fixedDeltaTime);
                 }
@@ -368,8 +374,9 @@ public class SlidingZoomCamera : MonoBehaviour {
     void FixedUpdate()
     {
         // allowInteraction is set only after this check, so the first fixed step of the first drag
-        // does not move the camera; nothing here sets it back to false.
-        if (allowInteraction)
+        // does not move the camera; nothing here sets it back to false, but allowUserInput set to
+        // false stops drags at once.
+        if (allowInteraction && allowUserInput)
         {
             if (Dragging)
             {

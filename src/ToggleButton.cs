@@ -45,6 +45,8 @@ public class ToggleButton : MonoBehaviour
 
     bool isToggledOn;
 
+    int animationCount;
+
     void Start()
     {
         userIsToggling = false;
@@ -150,6 +152,8 @@ public class ToggleButton : MonoBehaviour
     /// </summary>
     IEnumerator animateToPosition(float position, float animationTime = 0.2f)
     {
+        // A newer slide takes over: this one stops before its next step.
+        int animation = ++animationCount;
         float timeStep = 0.02f;
         float animationTimeLeft = animationTime;
         float movePerStep = timeStep / animationTime;
@@ -157,6 +161,8 @@ public class ToggleButton : MonoBehaviour
         while (animationTimeLeft > 0f)
         {
             yield return new WaitForSeconds(timeStep);
+            if (animation != animationCount)
+                yield break;
 
             if (panelParent.localPosition.x > minPosition && panelParent.localPosition.x < maxPosition)
             {
