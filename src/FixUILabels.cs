@@ -33,11 +33,11 @@ public class FixUILabels : MonoBehaviour {
 
     private IEnumerator DoScales (float waitTime)
     {
+        // Forces portrait, then waits before reading the screen size; the ratio below assumes
+        // portrait dimensions.
+        Screen.orientation = ScreenOrientation.Portrait;
         yield return new WaitForSeconds(waitTime);
 
-        // Forces portrait before reading the screen size; the ratio below assumes portrait
-        // dimensions.
-        Screen.orientation = ScreenOrientation.Portrait;
         float screenRatio = (float)Screen.width / (float)Screen.height;
         float realRatio = (1f / 1.5f) / screenRatio;
 

@@ -78,12 +78,12 @@ public class LakeInfoMenu : MonoBehaviour {
         foreach (string fiskKey in lake.FishKeyWordsInDanish) {
 
             count++;
-            // The last-item check comes first, so a one-fish lake gets only the "and" form with no
-            // capital letter.
-            if(count == lake.FishKeyWordsInDanish.Length)
+            // The last of several fish gets the "and" form; a one-fish lake gets only its
+            // capitalized name.
+            if(count == lake.FishKeyWordsInDanish.Length && count > 1)
                 fishText += AppLocalization.GetString("lake_and_fish_lakeinfo") + " " + AppLocalization.GetString("fish_"+fiskKey.ToLower());
             else if(count == 1)
-                fishText += (AppLocalization.GetString("fish_"+fiskKey.ToLower())[0]).ToString().ToUpper() + AppLocalization.GetString("fish_"+fiskKey.ToLower()).Substring(1)+", ";
+                fishText += (AppLocalization.GetString("fish_"+fiskKey.ToLower())[0]).ToString().ToUpper() + AppLocalization.GetString("fish_"+fiskKey.ToLower()).Substring(1)+(count == lake.FishKeyWordsInDanish.Length ? "" : ", ");
             else if(count % 4 == 0)
                 fishText += AppLocalization.GetString("fish_"+fiskKey.ToLower())+",\n";            
             else

@@ -20,7 +20,7 @@ public class LakePackageButton : MonoBehaviour {
             }
         }
         
-        contentLabel.text = containsString.Substring(0,containsString.Length - 2);
+        contentLabel.text = containsString.EndsWith(", ") ? containsString.Substring(0,containsString.Length - 2) : containsString;
         if(AppLocalization.ServerLanguage == "da")
             priceLabel.text = AppLocalization.GetString("package_price") + package.price_dkk + AppLocalization.GetString("package_currency");
         else

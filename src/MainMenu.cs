@@ -144,13 +144,17 @@ public class MainMenu : MonoBehaviour
                             menuObject.gameObject.GetComponent<LakeMenu>().backButton.toState = currentState;
                         else
                             menuObject.gameObject.GetComponent<LakeMenu>().backButton.toState = previousState;
+                        menuObject.gameObject.GetComponent<LakeMenu>().backButton.SetupLabel();
                     }
                     else if (newState == MenuState.LakeMenu && currentState == MenuState.LakeMapMenu || newState == MenuState.Main && currentState == MenuState.LakeMapMenu)
                     {
                         LakeManager.Instance.CloseLakeView();
                     }
                     if (newState == MenuState.LakeSinglePurchase)
+                    {
                         menuObject.gameObject.GetComponent<LakeSinglePurchaseMenu>().backButton.toState = currentState;
+                        menuObject.gameObject.GetComponent<LakeSinglePurchaseMenu>().backButton.SetupLabel();
+                    }
 
                     if (menuObject.gameObject.GetComponent<TweenAlpha>() != null)
                     {

@@ -32,7 +32,7 @@ public class SearchButtonBar : MonoBehaviour
 		// change, e.g. about -99 on a 640x1136 screen.
 		float xOffset = ((-1 * ((640f / calI) - 640f)));
 
-		backgroundTrans.localScale = new Vector3(backgroundTrans.localScale.x - xOffset, backgroundTrans.localScale.y, 0);
+		backgroundTrans.localScale = new Vector3(backgroundVec.x - xOffset, backgroundTrans.localScale.y, 0);
 	}
 
 	void OnPress()

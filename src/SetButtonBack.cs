@@ -6,10 +6,11 @@ public class SetButtonBack : MonoBehaviour
 	public MainMenu.MenuState myState;
 	
 	/// <summary>
-	/// Only changes where the shared back button leads; it does not navigate.
+	/// Only changes where the shared back button leads, and its label with it; it does not navigate.
 	/// </summary>
 	void OnClick()
 	{
 		backButton.toState = myState;
+		backButton.SetupLabel();
 	}
 }
