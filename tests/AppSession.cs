@@ -39,6 +39,25 @@ sealed class AppSession : IDisposable
         return port;
     }
 
+    /// <summary>A server whose answers on the given path fail (500); every other path is answered as usual.</summary>
+    public static int StartServerFailing(string path)
+    {
+        int port = StartServer(MapServer.DefaultDataFolder());
+        HttpListener failing = new HttpListener();
+        failing.Prefixes.Add("http://*:" + port + path);
+        failing.Start();
+        System.Threading.Tasks.Task.Run(async () =>
+        {
+            while (true)
+            {
+                HttpListenerContext context = await failing.GetContextAsync();
+                context.Response.StatusCode = 500;
+                context.Response.Close();
+            }
+        });
+        return port;
+    }
+
     /// <summary>A copy of the server's data to change for one test.</summary>
     public static string CopyOfData()
     {

@@ -35,7 +35,10 @@ public class JobTests
 
         using (AppSession good = new AppSession())
         {
-            good.Started().Finish();
+            good.Started().Send(Code).Finish();
+            string partly = AppSession.LastShow(new AppSession(AppSession.StartServerFailing("/getLakesAll/"), good.DataPath).Started().Send(OpenLake("Furesø") + "show").Finish());
+            Assert.Contains("LakeMenu/TitleLabel: Furesø", partly);
+
             string cached = AppSession.LastShow(new AppSession(down, good.DataPath).Started().Send(Map + "show").Finish());
             Assert.Contains("Pins/Hald Sø", cached);
             Assert.DoesNotContain("LoadingLabel", cached);
@@ -111,6 +114,15 @@ public class JobTests
     }
 
     [Fact]
+    public void MapSearchSubmittedFromTheKeyboardKeepsItsTextAndASecondTapOnTheButtonClosesIt()
+    {
+        string output = AppSession.Run(Map + "click SearchButton;wait 0.4;submit SearchInput fa;wait 0.3;show;click SearchButton;wait 0.4;show");
+        string[] shows = output.Split("camera:");
+        Assert.Equal(new[] { "Furesø" }, shows[1].Split('\n').Where(l => l.Contains("Results/Grid/")).Select(l => l.Split('/')[4]));
+        Assert.DoesNotContain("SearchBox", shows[2]);
+    }
+
+    [Fact]
     public void MapSearchWithoutTheLakeListRetriesStartUp()
     {
         string data = AppSession.CopyOfData();
@@ -148,6 +160,19 @@ public class JobTests
         string[] shows = output.Split("camera:");
         Assert.Contains("Lakes/Panel/Grid/none/Header: No lakes found", shows[1]);
         Assert.Contains("Packages/Panel/Grid/none/Header: No packages found", shows[2]);
+    }
+
+    [Fact]
+    public void BuyingMenuListsRebuiltAfterANoMatchKeepTheirInfoButtonsAndASubmittedSearchKeepsItsText()
+    {
+        string output = AppSession.Run("click LakePurchaseButton;wait 0.4;click LakesTab;wait 0.4;type Lakes/SearchInput xyz;wait 0.3;click PackagesTab;wait 0.4;"
+            + "type Packages/SearchInput xyz;wait 0.3;click LakesTab;wait 0.4;click Furesø/InfoButton;wait 0.4;show;click LakeDetails/Back;wait 0.4;"
+            + "click PackagesTab;wait 0.4;click Jylland og Fyn/InfoButton;wait 0.3;show;click PackageDetails/Back;wait 0.4;submit Packages/SearchInput fa;wait 0.3;show");
+        string[] shows = output.Split("camera:");
+        Assert.Contains("LakeDetails/TitleLabel: Furesø", shows[1]);
+        Assert.Contains("PackageDetails/TitleLabel: Jylland og Fyn", shows[2]);
+        Assert.Contains("Packages/Panel/Grid/Nordsjælland/Header: Nordsjælland", shows[3]);
+        Assert.DoesNotContain("Jylland og Fyn", shows[3]);
     }
 
     [Fact]
@@ -204,13 +229,15 @@ public class JobTests
     [Fact]
     public void BoughtLakesListOwnedLakesSearchAllAndOpenTheLakeMenu()
     {
-        string output = AppSession.Run("click PurchasedLakesButton;wait 0.4;show;click MyLakes/Back;wait 0.3;" + Code + OpenLake("Arresø") + "show;"
+        string output = AppSession.Run("click PurchasedLakesButton;wait 0.4;show;type MyLakes/SearchInput fur;wait 0.3;show;click MyLakes/Back;wait 0.3;" + Code + OpenLake("Arresø") + "show;"
             + "click LakeMenu/Back;wait 0.3;type MyLakes/SearchInput 35;wait 0.3;show");
         string[] shows = output.Split("camera:");
         Assert.Contains("Grid/none/TitleLabel: You have no lakes yet", shows[1]);
-        Assert.Contains("LakeMenu/TitleLabel: Arresø", shows[2]);
-        Assert.Contains("Grid/Furesø/TitleLabel: Furesø, Farum", shows[3]);
-        Assert.DoesNotContain("Hald Sø", shows[3]);
+        Assert.Contains("Grid/none/TitleLabel: No lakes found", shows[2]);
+        Assert.DoesNotContain("Furesø", shows[2]);
+        Assert.Contains("LakeMenu/TitleLabel: Arresø", shows[3]);
+        Assert.Contains("Grid/Furesø/TitleLabel: Furesø, Farum", shows[4]);
+        Assert.DoesNotContain("Hald Sø", shows[4]);
     }
 
     [Fact]
@@ -247,7 +274,8 @@ public class JobTests
     {
         using (AppSession app = new AppSession())
         {
-            string output = app.Started().Send(Code + OpenLake("Furesø") + "click OpenLakeButton;wait 3;show;click ToggleButton;wait 1.5;show;click LakeButtons/Back;wait 0.3;show").Finish();
+            string output = app.Started().Send(Code + OpenLake("Furesø") + "click OpenLakeButton;wait 3;show;click ToggleButton;wait 1.5;show;click LakeButtons/Back;wait 0.3;show;"
+                + "click LakeMenu/Back;wait 0.3;click Hald Sø/OpenButton;wait 0.3;click OpenLakeButton;wait 3;show").Finish();
             string[] shows = output.Split("camera:");
             Assert.Contains("World/LakeSquare/Plane3: [air3.jpg]", shows[1]);
             Assert.Contains("UI Root/HeightMarker/Label: 38 m", shows[1]);
@@ -255,6 +283,7 @@ public class JobTests
             Assert.Contains("World/LakeSquare/Plane0: [scr0.jpg]", shows[2]);
             Assert.Contains("LakeMenu/TitleLabel: Furesø", shows[3]);
             Assert.DoesNotContain("HeightMarker", shows[3]);
+            Assert.Contains("UI Root/HeightMarker/Label: 12 m", shows[4]);
             Assert.True(File.Exists(Path.Combine(app.DataPath, "savedlakes.dat")));
             Assert.Equal(8, Directory.GetFiles(Path.Combine(app.DataPath, "2"), "*.png").Length);
 
@@ -277,6 +306,22 @@ public class JobTests
                 string shown = AppSession.LastShow(app.Send("click LakeFailPopUp/RetryButton;wait 3;show").Finish());
                 Assert.Contains("World/LakeWide/Plane1: [air1.jpg]", shown);
             }
+        }
+    }
+
+    [Fact]
+    public void SavedLakeWhoseNewAirPhotoFailsToDownloadOpensFromItsFiles()
+    {
+        string data = AppSession.CopyOfData();
+        string lakes = Path.Combine(data, "lakes.json");
+        using (AppSession app = new AppSession(AppSession.StartServer(data)))
+        {
+            app.Started().Send(Code + OpenLake("Furesø") + "click OpenLakeButton;wait 3;click LakeButtons/Back;wait 0.3").ShowUntil(shown => shown.Contains("LakeMenu/TitleLabel"));
+            File.WriteAllText(lakes, File.ReadAllText(lakes).Replace("lakes/2/air0.png", "lakes/2/air0-new.png"));
+            string shown = AppSession.LastShow(app.Send("click OpenLakeButton;wait 3;show").Finish());
+            Assert.Contains("World/LakeSquare/Plane1: [air1.jpg]", shown);
+            Assert.Contains("LakeButtons/Back", shown);
+            Assert.DoesNotContain("LoadPanel", shown);
         }
     }
 

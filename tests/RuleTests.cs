@@ -129,10 +129,10 @@ public class TranslationRuleTests
     [Fact]
     public void TranslationIsReadKeyByKeyAndAMissingKeySaysSo()
     {
-        TestScene.Fresh("title | Lakes ;\r\nno separator here ;\r\nbuy_lake | Buy ;\r\n");
+        TestScene.Fresh("title | Lakes ;\r\nno separator here ;\r\nbuy_lake | Buy ;\r\nbuy_lake | Buy now ;\r\n");
 
         Assert.Equal("Lakes", AppLocalization.GetString("title"));
-        Assert.Equal("Buy", AppLocalization.GetString("buy_lake"));
+        Assert.Equal("Buy now", AppLocalization.GetString("buy_lake"));
         Assert.Equal("Missing: no separator here", AppLocalization.GetString("no separator here"));
         Assert.Equal("Missing: other", AppLocalization.GetString("other"));
     }
@@ -160,7 +160,7 @@ public class PopUpRuleTests
 
 public class ScreenFitTests
 {
-    static GameObject Find(string path)
+    internal static GameObject Find(string path)
     {
         return Engine.Hierarchy().First(go => go.Path.EndsWith(path));
     }
@@ -187,6 +187,36 @@ public class ScreenFitTests
         finally
         {
             Environment.SetEnvironmentVariable("UNITY_SCREEN", null);
+            Engine.Clear();
+        }
+    }
+}
+
+public class MapToggleTests
+{
+    [Fact]
+    public void AClickWhileTheSliderStillSnapsLeavesThePanelWhereTheClickSentIt()
+    {
+        TestScene.Fresh();
+        try
+        {
+            Engine.Clear();
+            Scene.Build();
+            GameObject bar = ScreenFitTests.Find("DenmarkButtons/ToggleBar");
+            bar.SetActive(true);
+            TestScene.Frames(3);
+            ToggleButton toggle = ScreenFitTests.Find("ToggleBar/Track/ToggleButton").GetComponent<ToggleButton>();
+
+            bar.transform.localPosition = new Vector3(50f, 0f, 0f);
+            toggle.SendMessage("OnPress", false);
+            toggle.SendMessage("OnClick");
+            for (DateTime end = DateTime.Now.AddSeconds(0.4); DateTime.Now < end; System.Threading.Thread.Sleep(10))
+                Engine.Frame();
+
+            Assert.Equal(0f, bar.transform.localPosition.x);
+        }
+        finally
+        {
             Engine.Clear();
         }
     }
