@@ -167,10 +167,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
             if (SecuredPlayerPrefs.HasKey("shortlakes"))
             {
                 this.shortlakes = JsonFx.Json.JsonReader.Deserialize<ShortLakeResponse[]>(SecuredPlayerPrefs.GetString("shortlakes", string.Empty));
-                ShortLakeResponse[] array = this.shortlakes;
-                for (int i = 0; i < array.Length; i++)
+                foreach (ShortLakeResponse shortLake in this.shortlakes)
                 {
-                    ShortLakeResponse shortLake = array[i];
                     this.Lakes.Add(new Lake(shortLake));
                 }
                 this.longLakes = JsonFx.Json.JsonReader.Deserialize<LongLakeResponse[]>(SecuredPlayerPrefs.GetString("longlakesall", string.Empty));
@@ -188,10 +186,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
             SecuredPlayerPrefs.SetString("shortlakes", this.www.text);
             SecuredPlayerPrefs.Save();
             this.shortlakes = JsonFx.Json.JsonReader.Deserialize<ShortLakeResponse[]>(this.www.text);
-            ShortLakeResponse[] array = this.shortlakes;
-            for (int i = 0; i < array.Length; i++)
+            foreach (ShortLakeResponse shortLake in this.shortlakes)
             {
-                ShortLakeResponse shortLake = array[i];
                 this.Lakes.Add(new Lake(shortLake));
             }
             this.www = new UnityEngine.WWW(this.serverUrl + "getLakesAll/");
@@ -242,14 +238,10 @@ public class LakeManager : UnityEngine.MonoBehaviour
             {
                 UnityEngine.Debug.Log("attempting offline package load");
                 LakePackageResponse[] savedResponses = JsonFx.Json.JsonReader.Deserialize<LakePackageResponse[]>(SecuredPlayerPrefs.GetString("lake-packages", string.Empty));
-                LakePackageResponse[] array = savedResponses;
-                for (int i = 0; i < array.Length; i++)
+                foreach (LakePackageResponse package in savedResponses)
                 {
-                    LakePackageResponse package = array[i];
-                    string[] productIdentifiers = this.lakePurchase.productIdentifiers;
-                    for (int j = 0; j < productIdentifiers.Length; j++)
+                    foreach (string productId in this.lakePurchase.productIdentifiers)
                     {
-                        string productId = productIdentifiers[j];
                         if (this.lakePurchase.PackageToProductString(package) == productId)
                         {
                             this.AvailablePackages.Add(package);
@@ -262,15 +254,11 @@ public class LakeManager : UnityEngine.MonoBehaviour
         {
             LakePackageResponse[] wwwResponses = JsonFx.Json.JsonReader.Deserialize<LakePackageResponse[]>(packageWWW.text);
             UnityEngine.Debug.Log("attempting offline package load");
-            LakePackageResponse[] array = wwwResponses;
-            for (int i = 0; i < array.Length; i++)
+            foreach (LakePackageResponse package in wwwResponses)
             {
-                LakePackageResponse package = array[i];
-                string[] productIdentifiers2 = this.lakePurchase.productIdentifiers;
-                for (int k = 0; k < productIdentifiers2.Length; k++)
+                foreach (string productId in this.lakePurchase.productIdentifiers)
                 {
-                    string productId2 = productIdentifiers2[k];
-                    if (this.lakePurchase.PackageToProductString(package) == productId2)
+                    if (this.lakePurchase.PackageToProductString(package) == productId)
                     {
                         this.AvailablePackages.Add(package);
                     }
@@ -328,18 +316,14 @@ public class LakeManager : UnityEngine.MonoBehaviour
     {
         this.BoughtLakes = new System.Collections.Generic.List<Lake>();
         this.spawnedBoughtButtons = new System.Collections.Generic.List<UnityEngine.GameObject>();
-        ShortLakeResponse[] array = shortlakes;
-        for (int i = 0; i < array.Length; i++)
+        foreach (ShortLakeResponse shortlake in shortlakes)
         {
-            ShortLakeResponse shortlake = array[i];
             if (shortlake.UserHasLake(true))
             {
                 LongLakeResponse boughtLakeResponse = null;
                 Lake boughtLake = new Lake(shortlake);
-                LongLakeResponse[] array2 = this.longLakes;
-                for (int j = 0; j < array2.Length; j++)
+                foreach (LongLakeResponse longLake in this.longLakes)
                 {
-                    LongLakeResponse longLake = array2[j];
                     if (shortlake.id == longLake.id)
                     {
                         boughtLakeResponse = longLake;
@@ -388,10 +372,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
     private void LoadFavoriteLakes(ShortLakeResponse[] shortlakes)
     {
         this.FavoriteLakes = new System.Collections.Generic.List<Lake>();
-        ShortLakeResponse[] array = shortlakes;
-        for (int i = 0; i < array.Length; i++)
+        foreach (ShortLakeResponse lake in shortlakes)
         {
-            ShortLakeResponse lake = array[i];
             if (lake.IsFavorite())
             {
                 LongLakeResponse favoriteLongLake = JsonFx.Json.JsonReader.Deserialize<LongLakeResponse>(SecuredPlayerPrefs.GetString("lake-id-" + lake.id, string.Empty));
@@ -424,10 +406,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
         if (System.IO.File.Exists(dataPath))
         {
             SavedLakes[] readInLakes = JsonFx.Json.JsonReader.Deserialize<SavedLakes[]>(System.IO.File.ReadAllText(dataPath));
-            SavedLakes[] array = readInLakes;
-            for (int i = 0; i < array.Length; i++)
+            foreach (SavedLakes lake in readInLakes)
             {
-                SavedLakes lake = array[i];
                 this.savedLakes.Add(lake);
             }
         }
@@ -453,10 +433,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
         {
             this.state = LakeManager.DisplayState.Menu;
         }
-        TweenAlpha[] denmarkButtons = this.DenmarkButtons;
-        for (int i = 0; i < denmarkButtons.Length; i++)
+        foreach (TweenAlpha tween in this.DenmarkButtons)
         {
-            TweenAlpha tween = denmarkButtons[i];
             tween.gameObject.SetActive(fadeIn);
             if (tween.collider != null)
             {
@@ -489,10 +467,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
         {
             this.state = LakeManager.DisplayState.Menu;
         }
-        TweenAlpha[] lakeButtons = this.LakeButtons;
-        for (int i = 0; i < lakeButtons.Length; i++)
+        foreach (TweenAlpha tween in this.LakeButtons)
         {
-            TweenAlpha tween = lakeButtons[i];
             tween.gameObject.SetActive(fadeIn);
             if (tween.collider != null)
             {
@@ -509,10 +485,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
         this.state = LakeManager.DisplayState.Map;
         if (this.CurrentLake.Version == LakeVersion.Version2)
         {
-            TweenAlpha[] lakeToogle = this.LakeToogle;
-            for (int i = 0; i < lakeToogle.Length; i++)
+            foreach (TweenAlpha tween in this.LakeToogle)
             {
-                TweenAlpha tween = lakeToogle[i];
                 tween.gameObject.SetActive(true);
                 if (tween.collider != null)
                 {
@@ -1249,10 +1223,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
     }
     private void UnloadLakeTextures()
     {
-        UnityEngine.Material[] array = this.lakePlaneMaterials;
-        for (int i = 0; i < array.Length; i++)
+        foreach (UnityEngine.Material material in this.lakePlaneMaterials)
         {
-            UnityEngine.Material material = array[i];
             UnityEngine.Texture t = material.mainTexture;
             material.mainTexture = this.transparent;
             UnityEngine.Object.DestroyImmediate(t, true);
@@ -1389,10 +1361,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
         {
             this.UnloadLakeTextures();
             int index = 0;
-            string[] array = this.resourceNames;
-            for (int i = 0; i < array.Length; i++)
+            foreach (string resourceName in this.resourceNames)
             {
-                string resourceName = array[i];
                 for (int j = 0; j < 4; j++)
                 {
                     if (displayType == LayoutDisplay.Screenmap)
