@@ -362,10 +362,10 @@ public class LakeManager : UnityEngine.MonoBehaviour
         }
         else
         {
-            UnityEngine.GameObject checkmarkObject = NGUITools.AddChild(this.boughtLakeButton.transform.parent.gameObject, this.boughtLakeButton.gameObject);
-            checkmarkObject.transform.parent = this.boughtLakeButton.transform.parent.transform;
-            checkmarkObject.GetComponent<BoughtLakeButton>().lake = lake;
-            checkmarkObject.GetComponent<BoughtLakeButton>().lakeLabel.text = this.LakeFormatter(lake);
+            UnityEngine.GameObject newBoughtButton = NGUITools.AddChild(this.boughtLakeButton.transform.parent.gameObject, this.boughtLakeButton.gameObject);
+            newBoughtButton.transform.parent = this.boughtLakeButton.transform.parent.transform;
+            newBoughtButton.GetComponent<BoughtLakeButton>().lake = lake;
+            newBoughtButton.GetComponent<BoughtLakeButton>().lakeLabel.text = this.LakeFormatter(lake);
         }
         this.boughtLakeButton.transform.parent.GetComponent<UIGrid>().repositionNow = true;
     }
@@ -697,13 +697,13 @@ public class LakeManager : UnityEngine.MonoBehaviour
             this.progressBar.sliderValue = 0.5f;
         }
         string screenmapPath0 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ScreenMapImageURL0));
-        string screenmapPath2 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ScreenMapImageURL1));
-        string screenmapPath3 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ScreenMapImageURL2));
-        string screenmapPath4 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ScreenMapImageURL3));
+        string screenmapPath1 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ScreenMapImageURL1));
+        string screenmapPath2 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ScreenMapImageURL2));
+        string screenmapPath3 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ScreenMapImageURL3));
         string airphotoPath0 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.AirphotoImageURL0));
-        string airphotoPath2 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.AirphotoImageURL1));
-        string airphotoPath3 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.AirphotoImageURL2));
-        string airphotoPath4 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.AirphotoImageURL3));
+        string airphotoPath1 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.AirphotoImageURL1));
+        string airphotoPath2 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.AirphotoImageURL2));
+        string airphotoPath3 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.AirphotoImageURL3));
         string modelMapPath = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ModelURL));
         bool wwwUpdatesFailed = false;
         if (!hasLake || airphotosNeedsUpdate)
@@ -761,8 +761,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
                             {
                                 System.IO.File.Delete(oldAirphotoFiles[1]);
                             }
-                            System.IO.File.WriteAllBytes(airphotoPath2, this.www.bytes);
-                            NoBackup4Unity.ExcludeFromBackup(airphotoPath2, false);
+                            System.IO.File.WriteAllBytes(airphotoPath1, this.www.bytes);
+                            NoBackup4Unity.ExcludeFromBackup(airphotoPath1, false);
                         }
                         break;
                     case 2:
@@ -784,8 +784,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
                                 {
                                     System.IO.File.Delete(oldAirphotoFiles[2]);
                                 }
-                                System.IO.File.WriteAllBytes(airphotoPath3, this.www.bytes);
-                                NoBackup4Unity.ExcludeFromBackup(airphotoPath3, false);
+                                System.IO.File.WriteAllBytes(airphotoPath2, this.www.bytes);
+                                NoBackup4Unity.ExcludeFromBackup(airphotoPath2, false);
                             }
                         }
                         break;
@@ -808,8 +808,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
                                 {
                                     System.IO.File.Delete(oldAirphotoFiles[3]);
                                 }
-                                System.IO.File.WriteAllBytes(airphotoPath4, this.www.bytes);
-                                NoBackup4Unity.ExcludeFromBackup(airphotoPath4, false);
+                                System.IO.File.WriteAllBytes(airphotoPath3, this.www.bytes);
+                                NoBackup4Unity.ExcludeFromBackup(airphotoPath3, false);
                             }
                         }
                         break;
@@ -873,8 +873,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
                             {
                                 System.IO.File.Delete(oldScreenMapFiles[1]);
                             }
-                            System.IO.File.WriteAllBytes(screenmapPath2, this.www.bytes);
-                            NoBackup4Unity.ExcludeFromBackup(screenmapPath2, false);
+                            System.IO.File.WriteAllBytes(screenmapPath1, this.www.bytes);
+                            NoBackup4Unity.ExcludeFromBackup(screenmapPath1, false);
                         }
                         break;
                     case 2:
@@ -896,8 +896,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
                                 {
                                     System.IO.File.Delete(oldScreenMapFiles[2]);
                                 }
-                                System.IO.File.WriteAllBytes(screenmapPath3, this.www.bytes);
-                                NoBackup4Unity.ExcludeFromBackup(screenmapPath3, false);
+                                System.IO.File.WriteAllBytes(screenmapPath2, this.www.bytes);
+                                NoBackup4Unity.ExcludeFromBackup(screenmapPath2, false);
                             }
                         }
                         break;
@@ -920,8 +920,8 @@ public class LakeManager : UnityEngine.MonoBehaviour
                                 {
                                     System.IO.File.Delete(oldScreenMapFiles[3]);
                                 }
-                                System.IO.File.WriteAllBytes(screenmapPath4, this.www.bytes);
-                                NoBackup4Unity.ExcludeFromBackup(screenmapPath4, false);
+                                System.IO.File.WriteAllBytes(screenmapPath3, this.www.bytes);
+                                NoBackup4Unity.ExcludeFromBackup(screenmapPath3, false);
                             }
                         }
                         break;
@@ -1008,35 +1008,35 @@ public class LakeManager : UnityEngine.MonoBehaviour
                 if (displayType == LayoutDisplay.Airphoto)
                 {
                     string airphotoPath0 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.AirphotoImageURL0));
-                    string airphotoPath2 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.AirphotoImageURL1));
-                    string airphotoPath3 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.AirphotoImageURL2));
-                    string airphotoPath4 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.AirphotoImageURL3));
+                    string airphotoPath1 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.AirphotoImageURL1));
+                    string airphotoPath2 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.AirphotoImageURL2));
+                    string airphotoPath3 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.AirphotoImageURL3));
                     string airPhotoTempPath0 = this.GetFileWithoutExtension(airphotoPath0) + ".jpg";
+                    string airPhotoTempPath1 = this.GetFileWithoutExtension(airphotoPath1) + ".jpg";
                     string airPhotoTempPath2 = this.GetFileWithoutExtension(airphotoPath2) + ".jpg";
                     string airPhotoTempPath3 = this.GetFileWithoutExtension(airphotoPath3) + ".jpg";
-                    string airPhotoTempPath4 = this.GetFileWithoutExtension(airphotoPath4) + ".jpg";
                     if (System.IO.File.Exists(airphotoPath0))
                     {
                         System.IO.File.Move(airphotoPath0, airPhotoTempPath0);
                     }
-                    if (System.IO.File.Exists(airphotoPath2))
+                    if (System.IO.File.Exists(airphotoPath1))
                     {
-                        System.IO.File.Move(airphotoPath2, airPhotoTempPath2);
+                        System.IO.File.Move(airphotoPath1, airPhotoTempPath1);
                     }
                     NoBackup4Unity.ExcludeFromBackup(airPhotoTempPath0, false);
-                    NoBackup4Unity.ExcludeFromBackup(airPhotoTempPath2, false);
+                    NoBackup4Unity.ExcludeFromBackup(airPhotoTempPath1, false);
                     if (this.currentLoadedLake.Layout == LayoutType.Square)
                     {
+                        if (System.IO.File.Exists(airphotoPath2))
+                        {
+                            System.IO.File.Move(airphotoPath2, airPhotoTempPath2);
+                        }
                         if (System.IO.File.Exists(airphotoPath3))
                         {
                             System.IO.File.Move(airphotoPath3, airPhotoTempPath3);
                         }
-                        if (System.IO.File.Exists(airphotoPath4))
-                        {
-                            System.IO.File.Move(airphotoPath4, airPhotoTempPath4);
-                        }
+                        NoBackup4Unity.ExcludeFromBackup(airPhotoTempPath2, false);
                         NoBackup4Unity.ExcludeFromBackup(airPhotoTempPath3, false);
-                        NoBackup4Unity.ExcludeFromBackup(airPhotoTempPath4, false);
                     }
                     this.www = new UnityEngine.WWW("file://" + airPhotoTempPath0);
                     while (!this.www.isDone)
@@ -1052,7 +1052,7 @@ public class LakeManager : UnityEngine.MonoBehaviour
                         this.progressBar.sliderValue += 0.125f;
                     }
                     this.lakePlaneMaterials[0].mainTexture = this.www.texture;
-                    this.www = new UnityEngine.WWW("file://" + airPhotoTempPath2);
+                    this.www = new UnityEngine.WWW("file://" + airPhotoTempPath1);
                     while (!this.www.isDone)
                     {
                         yield return new UnityEngine.WaitForSeconds(0.1f);
@@ -1068,14 +1068,14 @@ public class LakeManager : UnityEngine.MonoBehaviour
                     this.lakePlaneMaterials[1].mainTexture = this.www.texture;
                     if (this.currentLoadedLake.Layout == LayoutType.Square)
                     {
-                        this.www = new UnityEngine.WWW("file://" + airPhotoTempPath3);
+                        this.www = new UnityEngine.WWW("file://" + airPhotoTempPath2);
                         while (!this.www.isDone)
                         {
                             yield return new UnityEngine.WaitForSeconds(0.1f);
                         }
                         this.progressBar.sliderValue += 0.0625f;
                         this.lakePlaneMaterials[2].mainTexture = this.www.texture;
-                        this.www = new UnityEngine.WWW("file://" + airPhotoTempPath4);
+                        this.www = new UnityEngine.WWW("file://" + airPhotoTempPath3);
                         while (!this.www.isDone)
                         {
                             yield return new UnityEngine.WaitForSeconds(0.1f);
@@ -1087,58 +1087,58 @@ public class LakeManager : UnityEngine.MonoBehaviour
                     {
                         System.IO.File.Move(airPhotoTempPath0, airphotoPath0);
                     }
-                    if (System.IO.File.Exists(airPhotoTempPath2))
+                    if (System.IO.File.Exists(airPhotoTempPath1))
                     {
-                        System.IO.File.Move(airPhotoTempPath2, airphotoPath2);
+                        System.IO.File.Move(airPhotoTempPath1, airphotoPath1);
                     }
                     NoBackup4Unity.ExcludeFromBackup(airphotoPath0, false);
-                    NoBackup4Unity.ExcludeFromBackup(airphotoPath2, false);
+                    NoBackup4Unity.ExcludeFromBackup(airphotoPath1, false);
                     if (this.currentLoadedLake.Layout == LayoutType.Square)
                     {
+                        if (System.IO.File.Exists(airPhotoTempPath2))
+                        {
+                            System.IO.File.Move(airPhotoTempPath2, airphotoPath2);
+                        }
                         if (System.IO.File.Exists(airPhotoTempPath3))
                         {
                             System.IO.File.Move(airPhotoTempPath3, airphotoPath3);
                         }
-                        if (System.IO.File.Exists(airPhotoTempPath4))
-                        {
-                            System.IO.File.Move(airPhotoTempPath4, airphotoPath4);
-                        }
+                        NoBackup4Unity.ExcludeFromBackup(airphotoPath2, false);
                         NoBackup4Unity.ExcludeFromBackup(airphotoPath3, false);
-                        NoBackup4Unity.ExcludeFromBackup(airphotoPath4, false);
                     }
                 }
                 else
                 {
                     string screenmapPath0 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ScreenMapImageURL0));
-                    string screenmapPath2 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ScreenMapImageURL1));
-                    string screenmapPath3 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ScreenMapImageURL2));
-                    string screenmapPath4 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ScreenMapImageURL3));
+                    string screenmapPath1 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ScreenMapImageURL1));
+                    string screenmapPath2 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ScreenMapImageURL2));
+                    string screenmapPath3 = this.GetSavedFilePath(lakeId, this.GetOnlineFileName(this.currentLoadedLake.ScreenMapImageURL3));
                     string screenMapTempPath0 = this.GetFileWithoutExtension(screenmapPath0) + ".jpg";
+                    string screenMapTempPath1 = this.GetFileWithoutExtension(screenmapPath1) + ".jpg";
                     string screenMapTempPath2 = this.GetFileWithoutExtension(screenmapPath2) + ".jpg";
                     string screenMapTempPath3 = this.GetFileWithoutExtension(screenmapPath3) + ".jpg";
-                    string screenMapTempPath4 = this.GetFileWithoutExtension(screenmapPath4) + ".jpg";
                     if (System.IO.File.Exists(screenmapPath0))
                     {
                         System.IO.File.Move(screenmapPath0, screenMapTempPath0);
                     }
-                    if (System.IO.File.Exists(screenmapPath2))
+                    if (System.IO.File.Exists(screenmapPath1))
                     {
-                        System.IO.File.Move(screenmapPath2, screenMapTempPath2);
+                        System.IO.File.Move(screenmapPath1, screenMapTempPath1);
                     }
                     NoBackup4Unity.ExcludeFromBackup(screenMapTempPath0, false);
-                    NoBackup4Unity.ExcludeFromBackup(screenMapTempPath2, false);
+                    NoBackup4Unity.ExcludeFromBackup(screenMapTempPath1, false);
                     if (this.currentLoadedLake.Layout == LayoutType.Square)
                     {
+                        if (System.IO.File.Exists(screenmapPath2))
+                        {
+                            System.IO.File.Move(screenmapPath2, screenMapTempPath2);
+                        }
                         if (System.IO.File.Exists(screenmapPath3))
                         {
                             System.IO.File.Move(screenmapPath3, screenMapTempPath3);
                         }
-                        if (System.IO.File.Exists(screenmapPath4))
-                        {
-                            System.IO.File.Move(screenmapPath4, screenMapTempPath4);
-                        }
+                        NoBackup4Unity.ExcludeFromBackup(screenMapTempPath2, false);
                         NoBackup4Unity.ExcludeFromBackup(screenMapTempPath3, false);
-                        NoBackup4Unity.ExcludeFromBackup(screenMapTempPath4, false);
                     }
                     this.www = new UnityEngine.WWW("file://" + screenMapTempPath0);
                     while (!this.www.isDone)
@@ -1154,7 +1154,7 @@ public class LakeManager : UnityEngine.MonoBehaviour
                         this.progressBar.sliderValue += 0.125f;
                     }
                     this.lakePlaneMaterials[0].mainTexture = this.www.texture;
-                    this.www = new UnityEngine.WWW("file://" + screenMapTempPath2);
+                    this.www = new UnityEngine.WWW("file://" + screenMapTempPath1);
                     while (!this.www.isDone)
                     {
                         yield return new UnityEngine.WaitForSeconds(0.1f);
@@ -1170,14 +1170,14 @@ public class LakeManager : UnityEngine.MonoBehaviour
                     this.lakePlaneMaterials[1].mainTexture = this.www.texture;
                     if (this.currentLoadedLake.Layout == LayoutType.Square)
                     {
-                        this.www = new UnityEngine.WWW("file://" + screenMapTempPath3);
+                        this.www = new UnityEngine.WWW("file://" + screenMapTempPath2);
                         while (!this.www.isDone)
                         {
                             yield return new UnityEngine.WaitForSeconds(0.1f);
                         }
                         this.progressBar.sliderValue += 0.0625f;
                         this.lakePlaneMaterials[2].mainTexture = this.www.texture;
-                        this.www = new UnityEngine.WWW("file://" + screenMapTempPath4);
+                        this.www = new UnityEngine.WWW("file://" + screenMapTempPath3);
                         while (!this.www.isDone)
                         {
                             yield return new UnityEngine.WaitForSeconds(0.1f);
@@ -1189,24 +1189,24 @@ public class LakeManager : UnityEngine.MonoBehaviour
                     {
                         System.IO.File.Move(screenMapTempPath0, screenmapPath0);
                     }
-                    if (System.IO.File.Exists(screenMapTempPath2))
+                    if (System.IO.File.Exists(screenMapTempPath1))
                     {
-                        System.IO.File.Move(screenMapTempPath2, screenmapPath2);
+                        System.IO.File.Move(screenMapTempPath1, screenmapPath1);
                     }
                     NoBackup4Unity.ExcludeFromBackup(screenmapPath0, false);
-                    NoBackup4Unity.ExcludeFromBackup(screenmapPath2, false);
+                    NoBackup4Unity.ExcludeFromBackup(screenmapPath1, false);
                     if (this.currentLoadedLake.Layout == LayoutType.Square)
                     {
+                        if (System.IO.File.Exists(screenMapTempPath2))
+                        {
+                            System.IO.File.Move(screenMapTempPath2, screenmapPath2);
+                        }
                         if (System.IO.File.Exists(screenMapTempPath3))
                         {
                             System.IO.File.Move(screenMapTempPath3, screenmapPath3);
                         }
-                        if (System.IO.File.Exists(screenMapTempPath4))
-                        {
-                            System.IO.File.Move(screenMapTempPath4, screenmapPath4);
-                        }
+                        NoBackup4Unity.ExcludeFromBackup(screenmapPath2, false);
                         NoBackup4Unity.ExcludeFromBackup(screenmapPath3, false);
-                        NoBackup4Unity.ExcludeFromBackup(screenmapPath4, false);
                     }
                 }
                 GetLocation.Instance.GoToLakeLayout(this.currentLoadedLake.Layout, this.currentLoadedLake.GPSLowerLeftLongLat.y, this.currentLoadedLake.GPSLowerLeftLongLat.x, this.currentLoadedLake.GPSUpperRightLongLat.y, this.currentLoadedLake.GPSUpperRightLongLat.x);
@@ -1246,11 +1246,11 @@ public class LakeManager : UnityEngine.MonoBehaviour
                 }
                 else
                 {
-                    UnityEngine.GameObject checkmarkObject = NGUITools.AddChild(this.uiCamera.gameObject, this.heightMarkerObject.gameObject);
-                    LakeHeightMarker marke = checkmarkObject.GetComponent<LakeHeightMarker>();
-                    marke.LakeWorldPosition = marker.Position;
-                    marke.SetText(marker.Depth);
-                    this.currentHeightMarkers.Add(marke);
+                    UnityEngine.GameObject markerObject = NGUITools.AddChild(this.uiCamera.gameObject, this.heightMarkerObject.gameObject);
+                    LakeHeightMarker newMarker = markerObject.GetComponent<LakeHeightMarker>();
+                    newMarker.LakeWorldPosition = marker.Position;
+                    newMarker.SetText(marker.Depth);
+                    this.currentHeightMarkers.Add(newMarker);
                 }
                 this.currentNumHeightMarker++;
             }
