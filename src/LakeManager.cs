@@ -53,26 +53,15 @@ public class LakeManager : UnityEngine.MonoBehaviour
 
     private string[] resourceNames = new string[]{"JyllandFyn/Jylland-Fyn","JyllandTop/Jylland-Top","Sealand/Sealand"};
     public string savedLakesStorageFile = "savedlakes.dat";
-    private string airphotoName0;
-    private string airphotoName1;
-    private string airphotoName2;
-    private string airphotoName3;
-    private string screenMapName0;
-    private string screenMapName1;
-    private string screenMapName2;
-    private string screenMapName3;
+    private string airphotoName0 = "airphoto0.jpg";
+    private string airphotoName1 = "airphoto1.jpg";
+    private string airphotoName2 = "airphoto2.jpg";
+    private string airphotoName3 = "airphoto3.jpg";
+    private string screenMapName0 = "screenmap0.jpg";
+    private string screenMapName1 = "screenmap1.jpg";
+    private string screenMapName2 = "screenmap2.jpg";
+    private string screenMapName3 = "screenmap3.jpg";
     private float wwwMaxWait = 10f;
-    public LakeManager() : base()
-    {
-        airphotoName0 = "airphoto0.jpg";
-        airphotoName1 = "airphoto1.jpg";
-        airphotoName2 = "airphoto2.jpg";
-        airphotoName3 = "airphoto3.jpg";
-        screenMapName0 = "screenmap0.jpg";
-        screenMapName1 = "screenmap1.jpg";
-        screenMapName2 = "screenmap2.jpg";
-        screenMapName3 = "screenmap3.jpg";
-    }
     public static LakeManager Instance
     {
         get
@@ -206,7 +195,6 @@ public class LakeManager : UnityEngine.MonoBehaviour
             yield return base.StartCoroutine(this.lakePurchase.InitPurchases());
             base.StartCoroutine(this.FinishInitialize(this.shortlakes));
         }
-        yield break;
     }
     private System.Collections.IEnumerator FinishInitialize(ShortLakeResponse[] shortlakes)
     {
@@ -221,7 +209,6 @@ public class LakeManager : UnityEngine.MonoBehaviour
         UnityEngine.Debug.Log("Language loaded");
         this.initialized = true;
         MainMenu.Instance.LoadingDone();
-        yield break;
     }
     public System.Collections.IEnumerator GetPackages()
     {
@@ -270,7 +257,6 @@ public class LakeManager : UnityEngine.MonoBehaviour
                 SecuredPlayerPrefs.Save();
             }
         }
-        yield break;
     }
     public string LakeToProductString(ShortLakeResponse lake)
     {
@@ -295,7 +281,6 @@ public class LakeManager : UnityEngine.MonoBehaviour
     public System.Collections.IEnumerator LoadBoughtLakes()
     {
         yield return base.StartCoroutine(this.LoadBoughtLakes(this.shortlakes));
-        yield break;
     }
     public void LoadFavoriteLakes()
     {
@@ -303,14 +288,7 @@ public class LakeManager : UnityEngine.MonoBehaviour
     }
     private string LakeFormatter(Lake lake)
     {
-        return string.Concat(new string[]
-        {
-            lake.Name,
-            ", ",
-            lake.PostNumbers.Replace(",", ", "),
-            ", ",
-            lake.Cities.Replace(",", ", ")
-        });
+        return lake.Name + ", " + lake.PostNumbers.Replace(",", ", ") + ", " + lake.Cities.Replace(",", ", ");
     }
     private System.Collections.IEnumerator LoadBoughtLakes(ShortLakeResponse[] shortlakes)
     {
@@ -519,7 +497,6 @@ public class LakeManager : UnityEngine.MonoBehaviour
     public System.Collections.IEnumerator LoadLake(int lakeId)
     {
         yield return base.StartCoroutine(this.LoadLake(lakeId, false));
-        yield break;
     }
     public System.Collections.IEnumerator LoadLongLakeRespose(int lakeId)
     {
@@ -547,7 +524,6 @@ public class LakeManager : UnityEngine.MonoBehaviour
                 SecuredPlayerPrefs.Save();
             }
         }
-        yield break;
     }
     public System.Collections.IEnumerator LoadLake(int lakeId, bool fromMenu)
     {
@@ -617,7 +593,6 @@ public class LakeManager : UnityEngine.MonoBehaviour
         {
             base.StartCoroutine(GetLocation.Instance.GetPostion(true));
         }
-        yield break;
     }
     private void SetCurrentLoadingLake(int lakeId)
     {
@@ -986,7 +961,6 @@ public class LakeManager : UnityEngine.MonoBehaviour
             }
             yield return base.StartCoroutine(this.LoadLakeFromFile(lakeId, this.currentLakeDisplay));
         }
-        yield break;
     }
     private System.Collections.IEnumerator LoadLakeFromFile(int lakeId, LayoutDisplay displayType)
     {
@@ -1219,7 +1193,6 @@ public class LakeManager : UnityEngine.MonoBehaviour
         }
         this.FadeButtonsLake(true);
         this.isLoadingLake = false;
-        yield break;
     }
     private void UnloadLakeTextures()
     {
