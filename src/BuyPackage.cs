@@ -66,11 +66,11 @@ public class BuyPackage : LakeBuyBehavoir {
                 lakePackageButton.SetupButton (package);
                 this.prioritizeSearch(lakePackageButton.gameObject, package.name);
             } else {
-                GameObject newBoughtButton = NGUITools.AddChild (lakePackageButton.transform.parent.gameObject, lakePackageButton.gameObject);
-                newBoughtButton.transform.parent = lakePackageButton.transform.parent.transform;
-                spawnedPackageButtons.Add (newBoughtButton);
-                newBoughtButton.GetComponent<LakePackageButton> ().SetupButton (package);
-                this.prioritizeSearch(newBoughtButton.gameObject, package.name);
+                GameObject newPackageButton = NGUITools.AddChild (lakePackageButton.transform.parent.gameObject, lakePackageButton.gameObject);
+                newPackageButton.transform.parent = lakePackageButton.transform.parent.transform;
+                spawnedPackageButtons.Add (newPackageButton);
+                newPackageButton.GetComponent<LakePackageButton> ().SetupButton (package);
+                this.prioritizeSearch(newPackageButton, package.name);
             }               
             count++;
         }

@@ -88,11 +88,11 @@ public class LakePurchaseMenu : MonoBehaviour
             }
             else
             {
-                GameObject newBoughtButton = NGUITools.AddChild(lakePackageButton.transform.parent.gameObject, lakePackageButton.gameObject);
-                newBoughtButton.transform.parent = lakePackageButton.transform.parent.transform;
-                spawnedPackageButtons.Add(newBoughtButton);
-                newBoughtButton.GetComponent<LakePackageButton>().SetupButton(package);
-                prioritizeSearch(newBoughtButton.gameObject, package.name);
+                GameObject newPackageButton = NGUITools.AddChild(lakePackageButton.transform.parent.gameObject, lakePackageButton.gameObject);
+                newPackageButton.transform.parent = lakePackageButton.transform.parent.transform;
+                spawnedPackageButtons.Add(newPackageButton);
+                newPackageButton.GetComponent<LakePackageButton>().SetupButton(package);
+                prioritizeSearch(newPackageButton, package.name);
             }
             count++;
         }
@@ -114,7 +114,7 @@ public class LakePurchaseMenu : MonoBehaviour
                 newLakeInfoButton.transform.parent = lakeInfoButton.transform.parent.transform;
                 spawnedLakeInfoButtons.Add(newLakeInfoButton);
                 newLakeInfoButton.GetComponent<LakeListItem>().SetupButton(lake);
-                prioritizeSearch(newLakeInfoButton.gameObject, lake.Name);
+                prioritizeSearch(newLakeInfoButton, lake.Name);
             }
             count++;
         }
@@ -136,16 +136,16 @@ public class LakePurchaseMenu : MonoBehaviour
     {
         if (spawnedPackageButtons != null)
         {
-            foreach (GameObject bgo in spawnedPackageButtons)
-                NGUITools.DestroyImmediate(bgo);
+            foreach (GameObject spawnedObject in spawnedPackageButtons)
+                NGUITools.DestroyImmediate(spawnedObject);
 
             spawnedPackageButtons.Clear();
         }
 
         if (spawnedLakeInfoButtons != null)
         {
-            foreach (GameObject bgo in spawnedLakeInfoButtons)
-                NGUITools.DestroyImmediate(bgo);
+            foreach (GameObject spawnedObject in spawnedLakeInfoButtons)
+                NGUITools.DestroyImmediate(spawnedObject);
 
             spawnedLakeInfoButtons.Clear();
         }

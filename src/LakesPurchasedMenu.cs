@@ -53,8 +53,8 @@ public class LakesPurchasedMenu : MonoBehaviour
     {
         if (spawnedBoughtButtons != null)
         {
-            foreach (var bgo in spawnedBoughtButtons)
-                NGUITools.Destroy(bgo);
+            foreach (var spawnedObject in spawnedBoughtButtons)
+                NGUITools.Destroy(spawnedObject);
 
             spawnedBoughtButtons.Clear();
         }
@@ -92,7 +92,7 @@ public class LakesPurchasedMenu : MonoBehaviour
                     newBoughtButton.transform.parent = boughtLakeButton.transform.parent.transform;
                     spawnedBoughtButtons.Add(newBoughtButton);
                     newBoughtButton.GetComponent<BoughtLakeButton>().SetupButton(boughtLake);
-                    prioritizeSearch(newBoughtButton.gameObject, boughtLake.Name);
+                    prioritizeSearch(newBoughtButton, boughtLake.Name);
                 }
 
                 count++;
@@ -143,11 +143,11 @@ public class LakesPurchasedMenu : MonoBehaviour
                     }
                     else
                     {
-                        GameObject newLakeInfoButton = NGUITools.AddChild(boughtLakeButton.transform.parent.gameObject, boughtLakeButton.gameObject);
-                        newLakeInfoButton.transform.parent = boughtLakeButton.transform.parent.transform;
-                        spawnedBoughtButtons.Add(newLakeInfoButton);
-                        newLakeInfoButton.GetComponent<BoughtLakeButton>().SetupButton(lake);
-                        prioritizeSearch(newLakeInfoButton, lake.Name);
+                        GameObject newBoughtButton = NGUITools.AddChild(boughtLakeButton.transform.parent.gameObject, boughtLakeButton.gameObject);
+                        newBoughtButton.transform.parent = boughtLakeButton.transform.parent.transform;
+                        spawnedBoughtButtons.Add(newBoughtButton);
+                        newBoughtButton.GetComponent<BoughtLakeButton>().SetupButton(lake);
+                        prioritizeSearch(newBoughtButton, lake.Name);
                     }
                 }
                 break;
