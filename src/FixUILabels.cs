@@ -38,7 +38,7 @@ public class FixUILabels : MonoBehaviour {
         Screen.orientation = ScreenOrientation.Portrait;
         yield return new WaitForSeconds(waitTime);
 
-        float screenRatio = (float)Screen.width / (float)Screen.height;
+        float screenRatio = (float)Screen.width / Screen.height;
         float realRatio = (1f / 1.5f) / screenRatio;
 
         // Same offset as ScaleContact: 0 on a 2:3 screen and about -50 on 9:16.
@@ -65,9 +65,9 @@ public class FixUILabels : MonoBehaviour {
             tex.transform.localPosition = new Vector3(tex.transform.localPosition.x + baseOffset, tex.transform.localPosition.y, -1);
         }
 
-        foreach (UISprite tex in leftAlignedSprites)
+        foreach (UISprite sprite in leftAlignedSprites)
         {
-            tex.transform.localPosition = new Vector3(tex.transform.localPosition.x + baseOffset, tex.transform.localPosition.y, 0);
+            sprite.transform.localPosition = new Vector3(sprite.transform.localPosition.x + baseOffset, sprite.transform.localPosition.y, 0);
         }
         
         

@@ -24,7 +24,7 @@ public class LakeBuyBehavoir : MonoBehaviour {
     }
     
     protected void baseOffsetCal(){
-        float screenAspect = ((float)Screen.width / (float)Screen.height);
+        float screenAspect = (float)Screen.width / Screen.height;
         float cameraAspect = 0.6666667f / screenAspect;
         baseOffset = ((-1f * (640f / cameraAspect)) + 640f) * 0.5f;	
         tabBaseOffset = baseOffset * 0.6666667f;
@@ -48,7 +48,7 @@ public class LakeBuyBehavoir : MonoBehaviour {
                 bg.localScale = new Vector3(bg.localScale.x - tabBaseOffset, bg.localScale.y ,0);
                 BoxCollider bc = tabButtons[i].GetComponent<BoxCollider>();
                 bc.size = new Vector3(bc.size.x - tabBaseOffset, bc.size.y ,bc.size.z);
-                UILabel tl = (UILabel)tabButtons[i].transform.FindChild("Label").GetComponent(typeof(UILabel));
+                UILabel tl = tabButtons[i].transform.FindChild("Label").GetComponent<UILabel>();
                 tl.lineWidth -= (int)tabBaseOffset;
                 tl.transform.localPosition = new Vector3(tl.transform.localPosition.x - (tabBaseOffset * 0.5f), tl.transform.localPosition.y, tl.transform.localPosition.z);
                 tl.text = AppLocalization.GetString(labelText[i]);

@@ -8,7 +8,7 @@ public class ScaleContact : MonoBehaviour {
 
     // Use this for initialization
 	void Start () {
-        float screenRatio = (float)Screen.width / (float)Screen.height;
+        float screenRatio = (float)Screen.width / Screen.height;
         // 1 for a 2:3 screen. For 9:16, ratio is 0.5625, so widthRatio is about 1.185.
         float widthRatio = (1f/1.5f)/screenRatio;
 

@@ -27,14 +27,15 @@ public class ScaleLakeItem : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 0.6666667 is the 640/960 ratio. On a 640x1136 screen: cameraScale ≈ 0.563, calI ≈ 1.183,
-	/// 640/calI ≈ 540.9, baseOffset ≈ 49.6. Screens wider than 2:3 give a negative offset.
+	/// 0.6666667 is the 640/960 ratio. On a 640x1136 screen: cameraScale ≈ 0.563,
+	/// widthRatio ≈ 1.183, 640/widthRatio ≈ 540.9, baseOffset ≈ 49.6. Screens wider than 2:3 give a
+	/// negative offset.
 	/// </summary>
 	public void baseOffsetCal()
 	{
-		float cameraScale = (float)Screen.width / (float)Screen.height;
-		float calI = 0.6666667f / cameraScale;
-		baseOffset = ((-1 * ((640f / calI) - 640f)) / 2);
+		float cameraScale = (float)Screen.width / Screen.height;
+		float widthRatio = 0.6666667f / cameraScale;
+		baseOffset = ((-1 * ((640f / widthRatio) - 640f)) / 2);
 	}
 
 	IEnumerator DoScales(float waitTime)

@@ -26,11 +26,11 @@ public class SearchButtonBar : MonoBehaviour
 			backgroundVec.x = Screen.height;
 		}
 		
-		float cameraScale = (float)Screen.width / (float)Screen.height;
-		float calI = 0.6666667f / cameraScale;
+		float cameraScale = (float)Screen.width / Screen.height;
+		float widthRatio = 0.6666667f / cameraScale;
 		// Same formula as ScaleLakeItem.baseOffsetCal but without halving. This is the full width
 		// change, e.g. about -99 on a 640x1136 screen.
-		float xOffset = ((-1 * ((640f / calI) - 640f)));
+		float xOffset = ((-1 * ((640f / widthRatio) - 640f)));
 
 		backgroundTrans.localScale = new Vector3(backgroundVec.x - xOffset, backgroundTrans.localScale.y, 0);
 	}

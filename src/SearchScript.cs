@@ -163,8 +163,8 @@ public class SearchScript : MonoBehaviour
                 // Compares the screen's shape with the ScaleGUI reference; 1 means the same
                 // proportions. Landscape below 1.23 slides the toggle panel away, and portrait
                 // brings it back.
-                float horizontalRes = (float)Screen.width / (float)ScaleGUI.HorizontalMaxResolution;
-                float verticalRes = (float)Screen.height / (float)ScaleGUI.VerticalMaxResolution;
+                float horizontalRes = (float)Screen.width / ScaleGUI.HorizontalMaxResolution;
+                float verticalRes = (float)Screen.height / ScaleGUI.VerticalMaxResolution;
                 float ratio = horizontalRes / verticalRes;
                 if (ratio < 1.23f && isTogglePanelHidden == false)
                 {
