@@ -68,8 +68,6 @@ public class Lake
 	public string ContactPhone;
 	public string ContactLink;
 
-	static Dictionary<string, int> cm;
-	
 	public Lake()
 	{
 	}

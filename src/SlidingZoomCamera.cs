@@ -46,7 +46,7 @@ public class SlidingZoomCamera : MonoBehaviour {
 	
     public float dragFriction = 0.9f;
 	
-    Vector3 pichStartPostion;
+    Vector3 initialPosition;
 	
     Vector3 lastDistance;
 	
@@ -64,7 +64,7 @@ public class SlidingZoomCamera : MonoBehaviour {
 	
     public Vector3 StartPosition
     {
-        get { return pichStartPostion; }
+        get { return initialPosition; }
     }
 	
     /// <summary>
@@ -104,7 +104,7 @@ public class SlidingZoomCamera : MonoBehaviour {
     {
         currentDragSpeed = Vector2.zero;
 		
-        pichStartPostion = transform.position;
+        initialPosition = transform.position;
 		
         isAnimatingToPosition = false;
 		
@@ -135,8 +135,8 @@ public class SlidingZoomCamera : MonoBehaviour {
         // Zooming in moves toward the ground point under the pinch, and zooming out moves back
         // toward the start position.
         Ray ray = camera.ScreenPointToRay(new Vector3(gesture.Position.x, gesture.Position.y, 0));
-        RaycastHit inertyHit;
-        if (Physics.Raycast(ray, out inertyHit, 4, 1 << 10))
+        RaycastHit pinchHit;
+        if (Physics.Raycast(ray, out pinchHit, 4, 1 << 10))
         {
             if (gesture.Delta > 0 && gesture.Gap > 0)
             {
@@ -144,13 +144,13 @@ public class SlidingZoomCamera : MonoBehaviour {
                 // speeds up close to the ground.
                 float scaling = Mathf.Clamp(1.4f - transform.position.y * 2f, 1f, 3f);
 
-                transform.position = Vector3.Lerp(transform.position, inertyHit.point, gesture.Delta * zoomSensitivity * 4f * Time.deltaTime * scaling);
+                transform.position = Vector3.Lerp(transform.position, pinchHit.point, gesture.Delta * zoomSensitivity * 4f * Time.deltaTime * scaling);
             }
             else
             {
                 // The step scales with height, so zooming out is slow near the ground; a negative
                 // Delta makes the factor positive.
-                transform.position = Vector3.Lerp(transform.position, pichStartPostion, -gesture.Delta * zoomSensitivity * 0.15f * transform.position.y);
+                transform.position = Vector3.Lerp(transform.position, initialPosition, -gesture.Delta * zoomSensitivity * 0.15f * transform.position.y);
             }
         }
         // The floor is applied after both branches, so no zoom goes below hardMinHeight.
