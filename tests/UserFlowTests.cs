@@ -3,8 +3,8 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>One test a job of the app, driven through the example's scene as a user would.</summary>
-public class JobTests
+/// <summary>The app's user flows, each driven through the example's scene as a user would.</summary>
+public class UserFlowTests
 {
     const string Code = "click LakePurchaseButton;wait 0.3;click CodeButton;type CodeInput fisk;click UseButton;wait 0.2;click CodeResult/OkButton;click BuyMenu/Back;wait 0.3;";
     const string Map = "click MapDisplayButton;wait 0.3;";
