@@ -42,7 +42,7 @@ public class FixUILabels : MonoBehaviour {
         float realRatio = (1f / 1.5f) / screenRatio;
 
         // Same offset as ScaleContact: 0 on a 2:3 screen and about -50 on 9:16.
-        float baseOffset = (-1 * ((640 / realRatio) - 640)) * 0.5f;
+        float baseOffset = (-1 * ((ScaleGUI.HorizontalMaxResolution / realRatio) - ScaleGUI.HorizontalMaxResolution)) * 0.5f;
 
         foreach (UILabel label in leftAlignedLabels)
         {

@@ -26,7 +26,7 @@ public class LakeBuyBehavoir : MonoBehaviour {
     protected void baseOffsetCal(){
         float screenAspect = (float)Screen.width / Screen.height;
         float cameraAspect = 0.6666667f / screenAspect;
-        baseOffset = ((-1f * (640f / cameraAspect)) + 640f) * 0.5f;	
+        baseOffset = ((-1f * (ScaleGUI.HorizontalMaxResolution / cameraAspect)) + ScaleGUI.HorizontalMaxResolution) * 0.5f;	
         tabBaseOffset = baseOffset * 0.6666667f;
     }
     

@@ -14,7 +14,7 @@ public class ScaleContact : MonoBehaviour {
 
         // Half of the width change in 640-wide layout units; for 9:16 that is about 50, so the
         // panel shrinks by about 100.
-        float lastOffset = (-1*((640/widthRatio)-640))*0.5f;
+        float lastOffset = (-1*((ScaleGUI.HorizontalMaxResolution/widthRatio)-ScaleGUI.HorizontalMaxResolution))*0.5f;
 
         UILabel label = this.GetComponentInChildren<UILabel>();
         UISprite sprite = this.GetComponentInChildren<UISprite>();

@@ -35,7 +35,7 @@ public class ScaleLakeItem : MonoBehaviour
 	{
 		float cameraScale = (float)Screen.width / Screen.height;
 		float widthRatio = 0.6666667f / cameraScale;
-		baseOffset = ((-1 * ((640f / widthRatio) - 640f)) / 2);
+		baseOffset = ((-1 * ((ScaleGUI.HorizontalMaxResolution / widthRatio) - ScaleGUI.HorizontalMaxResolution)) / 2);
 	}
 
 	IEnumerator DoScales(float waitTime)

@@ -16,7 +16,7 @@ public class ScaleNewsPiece : MonoBehaviour {
         float ratio = (float)Screen.width / Screen.height;
         float scaleXratio = 0.6666667f / ratio;
 
-        float baseOffset = ((-1 * (640 / scaleXratio)) + 640) * 0.5f;
+        float baseOffset = ((-1 * (ScaleGUI.HorizontalMaxResolution / scaleXratio)) + ScaleGUI.HorizontalMaxResolution) * 0.5f;
 
         UISprite NGUISprite = GetComponentInChildren<UISprite>();
 

@@ -30,7 +30,7 @@ public class SearchButtonBar : MonoBehaviour
 		float widthRatio = 0.6666667f / cameraScale;
 		// Same formula as ScaleLakeItem.baseOffsetCal but without halving. This is the full width
 		// change, e.g. about -99 on a 640x1136 screen.
-		float xOffset = ((-1 * ((640f / widthRatio) - 640f)));
+		float xOffset = ((-1 * ((ScaleGUI.HorizontalMaxResolution / widthRatio) - ScaleGUI.HorizontalMaxResolution)));
 
 		backgroundTrans.localScale = new Vector3(backgroundVec.x - xOffset, backgroundTrans.localScale.y, 0);
 	}

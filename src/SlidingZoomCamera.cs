@@ -357,7 +357,7 @@ public class SlidingZoomCamera : MonoBehaviour {
     /// Starts a linear move lasting timeToComplete seconds. A callback replaces the stored one only
     /// when given, so a call without one leaves an earlier callback pending.
     /// </summary>
-    public void AnimateToPostion(Vector3 worldLakePostion, float height = 0.085f, Action callbackOnDone = null)
+    public void AnimateToPostion(Vector3 worldLakePostion, float height = hardMinHeight, Action callbackOnDone = null)
     {
         isAnimatingToPosition = true;
         startPosition = transform.position;
